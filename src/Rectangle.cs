@@ -1,0 +1,4 @@
+public class Rectangle {
+    public int x, y;
+    public int width, height;
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class ResourceUtil {
+    public static GameObject Instantiate(string path) {
+        return (GameObject) UnityEngine.Object.Instantiate(Load(path));
+    }
+
+    public static GameObject Instantiate(string path, Vector3 pos, Quaternion quart) {
+        return (GameObject)UnityEngine.Object.Instantiate(Load(path),pos,quart);
+    }
+
+    public static UnityEngine.Object Load(string path) {
+        return Resources.Load(path);
+    }
+
+    public static GameObject LoadPrefab(string path) {
+        Debug.Log("LoadPrefab: " + path );
+        return (GameObject)Resources.Load(path);
+    }
+
+    public static string getGameObjectPath(GameObject obj) {
+        string path = "/" +obj.name;
+        while( obj.transform.parent!=null ) {
+            obj = obj.transform.parent.gameObject;
+            path = "/" + obj.name+path;
+        }
+        return path;
+    }
+}

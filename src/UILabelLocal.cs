@@ -1,0 +1,34 @@
+using UnityEngine;
+
+
+[AddComponentMenu("Dradadex/UILabelLocal #&z")]
+[RequireComponent(typeof(UILabel))]
+public class UILabelLocal : MonoBehaviour {
+	internal UILabel label;
+	
+	/// <summary>
+	/// If resources are not ready yet, the label keeps its text until updateUILabelLocal runs.
+	/// </summary>
+	void Start () {
+		if( ResourceManager.IsReady() )
+		{
+			updateUILabelLocal();
+		}
+	}
+
+	public void updateUILabelLocal() {
+		// The GameObject name is the text key.
+		string textID = gameObject.name;
+		string text = Strings.getByName( textID );
+		if( label == null ) {
+			label = GetComponent<UILabel> ();
+		}
+		label.text = text==null ? "no textID" : text;
+	}
+	
+	public void setTextID(string textID)
+	{
+		gameObject.name = textID;
+		updateUILabelLocal ();
+	}
+}

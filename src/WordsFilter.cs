@@ -1,0 +1,64 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.IO;
+
+public class WordsFilter {
+
+	private static string[] filterList;
+
+	private static void LoadFilter()
+	{
+		List <string> list = new List<string>();
+
+		TextAsset textAsset = (TextAsset) ResourceManager.Load( "local/lang/filter"  , typeof(TextAsset));
+		StringReader sr1 = new StringReader( textAsset.text);
+		string strLine = sr1.ReadLine ();
+		// Reading stops at the first empty line, so later entries are ignored.
+		while( !string.IsNullOrEmpty(strLine) )
+		{
+			list.Add( strLine.Trim() );
+			strLine = sr1.ReadLine ();
+		}
+		
+		filterList = list.ToArray();
+	}
+
+	public static bool hasBadword( string texts ) 
+	{
+		// Empty or null input counts as containing a bad word.
+		if( string.IsNullOrEmpty(texts) )
+		{
+			return true;
+		}
+
+		texts = texts.ToLower();
+
+		if(filterList==null) {
+			LoadFilter();
+		}
+
+		for( int i=0; i<filterList.Length; ++i ) {
+			if( texts.Contains( filterList[i] ) ){
+				return true;
+			}
+		}
+
+		return false;
+	}
+
+	public static string replaceBadword( string texts, string replace ) 
+	{
+		if(filterList==null) {
+			LoadFilter();
+		}
+		for( int i=0; i<filterList.Length; ++i ) {
+			// The input is not lowered here, so matching is case-sensitive.
+			if( texts.Contains( filterList[i] ) ){
+				texts = texts.Replace( filterList[i], replace );
+			}
+		}
+		
+		return texts;
+	}
+
+}
