@@ -58,7 +58,7 @@ public class FxNumber : MonoBehaviour {
 		}
 	}
 	
-	public static void PlayEffect(Color clr, Vector3 pos, string number, float size, float life = 2.5f, float speed = .1f, float randRange = 0)
+	public static void PlayEffect(Color clr, Vector3 pos, string number, float size = 0.07f, float life = 2.5f, float speed = .1f, float randRange = 0)
 	{
 		FxNumber fx = null;
 		

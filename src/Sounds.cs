@@ -104,7 +104,7 @@ public class Sounds : MonoBehaviour {
 	}
 	
 	//반복음은 maxChannel을 1로 함
-	public void playEffect(AudioClip clip, int maxChannel)
+	public void playEffect(AudioClip clip, int maxChannel = 0)
 	{
 		if( !bEffect )
 			return;

@@ -16,6 +16,13 @@ public class UIMsgBox : UI
 		CANCEL		= 0x04,
 		WARNING		= 0x08,
 	}
+	// The button-type names the callers use, each mapped onto the BTN bits.
+	public enum TYPE { OK = (int)BTN.OK, OK_CANCEL = (int)(BTN.OK | BTN.CANCEL), REWARD = (int)BTN.OK }
+	public enum Type { ALERT = (int)BTN.NONE, OK_CANCEL = (int)(BTN.OK | BTN.CANCEL) }
+	public enum BTNTYPE { NONE = (int)BTN.NONE, OK = (int)BTN.OK, CANCEL = (int)BTN.CANCEL }
+	public enum BtnType { NONE = (int)BTN.NONE, OK_CANCEL = (int)(BTN.OK | BTN.CANCEL) }
+	public enum BtnBlock { BLOCK_ALL }
+	public enum Layer { _1 }
 
 	public Texture operator_normal;
 	public Texture operator_caution;
@@ -140,6 +147,17 @@ public class UIMsgBox : UI
 	public static void show(string msg, int face = 1)
 	{
 		show(msg, (int)BTN.OK, null, face);
+	}
+
+	public static void show(string msg, Enum btnType, CB_Close cb = null, int face = 1, float delay=0, bool isTouchBlock = true)
+	{
+		show(msg, Convert.ToInt32(btnType), cb, face, delay, isTouchBlock);
+	}
+
+	// A layer, block or button type given where the face goes keeps the default face.
+	public static void show(string msg, Enum btnType, CB_Close cb, Enum layer, float delay=0, bool isTouchBlock = true)
+	{
+		show(msg, btnType, cb, 1, delay, isTouchBlock);
 	}
 
 	public static void show(string msg, int btnType, CB_Close cb, int face = 1, float delay=0, bool isTouchBlock = true)

@@ -30,7 +30,7 @@ public class UITutorial : MonoBehaviour {
         gameObject.SetActive(false);
     }
 
-	public void open(int tutorialIndex,  string text, GameObject exceptObj, CBTutorial cbClose, int face = 0)
+	public void open(int tutorialIndex,  string text, GameObject exceptObj, CBTutorial cbClose = null, int face = 0)
     {
 		Debug.LogWarning(text);
 		if(face == 0)

@@ -280,17 +280,17 @@ internal class UnitEnemyAlly : Unit
 			this.HP.Value = value * (SaveData.getStage() + 2f) / 2f;
 		}
 		this.HP_MAX = this.HP;
-		// Shared static speed, size and arc arrays are bumped by this unit's additions, and the
-		// unit then reads slot 0.
-		Unit.speeds[0] += speed_add;
-		Unit.speeds[1] += speed_add;
-		Unit.sizes[0] += size_add;
-		Unit.sizes[1] += size_add;
-		Unit.spin_Arcs[0] += arc_add;
-		Unit.spin_Arcs[1] += arc_add;
-		this.speed = Unit.speeds[0];
-		this.size = Unit.sizes[0];
-		this.spin_Arc = Unit.spin_Arcs[0];
+		// This unit's speed, size and arc arrays are bumped by its additions, and the unit then
+		// reads slot 0.
+		this.speeds[0] += speed_add;
+		this.speeds[1] += speed_add;
+		this.sizes[0] += size_add;
+		this.sizes[1] += size_add;
+		this.spin_Arcs[0] += arc_add;
+		this.spin_Arcs[1] += arc_add;
+		this.speed = this.speeds[0];
+		this.size = this.sizes[0];
+		this.spin_Arc = this.spin_Arcs[0];
 		if (text != null)
 		{
 			(GameManager.s.nowScreen as ScreenGame).makeParsing(string.Concat(new object[]
@@ -455,7 +455,7 @@ internal class UnitEnemyAlly : Unit
 					if ((double)num8 > 0.0 && (double)num8 < 6.283185307179586)
 					{
 						num8 -= 1.57079637f;
-						num8 -= Unit.spin_Arcs[1];
+						num8 -= this.spin_Arcs[1];
 					}
 					else
 					{

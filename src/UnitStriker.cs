@@ -123,9 +123,9 @@ public class UnitStriker : Unit
 				this.parseCommonUnitSetting(text2, text3);
 			}
 		}
-		this.speed = Unit.speeds[0];
-		this.size = Unit.sizes[0];
-		this.spin_Arc = Unit.spin_Arcs[0];
+		this.speed = this.speeds[0];
+		this.size = this.sizes[0];
+		this.spin_Arc = this.spin_Arcs[0];
 		this.initUnit3D();
 		// Whatever "energy" set is overwritten: the striker has 1 hit, or 2 in real endless mode.
 		float value = (!MyGlobal.bRealEndlessMode) ? 1f : 2f;

@@ -1,0 +1,4 @@
+public class return_Coupon : return_Basic
+{
+	public int amount;
+}

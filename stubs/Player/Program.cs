@@ -1,0 +1,207 @@
+// Stands in for the Unity player: loads the scene, runs frames and takes commands, one a line, from a
+// script file or standard input, and prints what happens.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+static class Program
+{
+	const string Help = @"commands:
+  frames N                          run N frames (stops early when the game quits)
+  click <Panel> <Method>            send a button message to the open panel of that type
+  press <objectName>                click the active button object of that name
+  popup <Panel> <field> <item>      choose an item of the panel's popup list
+  slider <Panel> <field> <value>    move the panel's slider
+  input <Panel> <field> <text>      type text into the panel's input and submit it
+  key <KeyCode> [down|up]           press a key (default: down this frame, up the next)
+  axis <name> <value>               set an input axis (Horizontal, Vertical)
+  button <name> down|up             hold or release a button (Fire1, Fire2)
+  touch <x> <y> began|moved|ended   touch the screen; touch none lifts every finger
+  show                              the screen, open panels with their labels, the game state
+  help                              this list
+  quit                              end";
+
+	static object lastScreen;
+	static HashSet<string> lastOpen = new HashSet<string>();
+
+	static int Main(string[] args)
+	{
+		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		bool echo = args.Length > 0 || Console.IsInputRedirected;
+		Console.WriteLine("data: " + Application.persistentDataPath);
+		Scene.Load();
+		Watch();
+		string line;
+		while((line = input.ReadLine()) != null) {
+			line = line.Trim();
+			if(line == "" || line.StartsWith("#")) continue;
+			if(echo) Console.WriteLine("> " + line);
+			string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if(a[0] == "quit") return 0;
+			try {
+				Run(a, line);
+			} catch(Exception e) {
+				Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+			}
+			if(Scene.ReloadPending) Scene.Load();
+			Watch();
+			if(EngineLoop.QuitRequested) {
+				Console.WriteLine("quit");
+				return 0;
+			}
+		}
+		return 0;
+	}
+
+	static void Run(string[] a, string line)
+	{
+		switch(a[0]) {
+		case "help":
+			Console.WriteLine(Help);
+			break;
+		case "frames":
+			int n = a.Length > 1 ? int.Parse(a[1]) : 1;
+			for(int i = 0; i < n && !EngineLoop.QuitRequested; i++) {
+				Scene.Frame();
+				Watch();
+			}
+			break;
+		case "click": {
+			Component panel = Panel(a[1]);
+			MethodInfo m = Method(panel.GetType(), a[2]);
+			if(m == null) throw new ArgumentException(a[1] + " has no method " + a[2]);
+			if(m.GetParameters().Length == 1) panel.gameObject.SendMessage(a[2], panel.gameObject);
+			else panel.gameObject.SendMessage(a[2]);
+			break;
+		}
+		case "press": {
+			string name = line.Substring(line.IndexOf(' ') + 1).Trim();
+			UIButtonMessage btn = EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy && g.name == name)
+				.Select(g => g.GetComponent<UIButtonMessage>()).FirstOrDefault(b => b != null);
+			if(btn == null) throw new ArgumentException("no active button " + name);
+			btn.OnClick();
+			break;
+		}
+		case "popup":
+			((UIPopupList)Field(a[1], a[2])).selection = Rest(line, 3);
+			break;
+		case "slider":
+			((UISlider)Field(a[1], a[2])).sliderValue = float.Parse(a[3]);
+			break;
+		case "input": {
+			var box = (UIInput)Field(a[1], a[2]);
+			box.text = Rest(line, 3);
+			box.OnInput("\n");	// return submits, as typing it does
+			break;
+		}
+		case "key": {
+			var key = (KeyCode)Enum.Parse(typeof(KeyCode), a[1], true);
+			if(a.Length > 2) {
+				Input.SetKey(key, a[2] == "down");
+			} else {
+				Input.SetKey(key, true);
+				Scene.Frame();
+				Input.SetKey(key, false);
+			}
+			break;
+		}
+		case "axis":
+			Input.SetAxis(a[1], float.Parse(a[2]));
+			break;
+		case "button":
+			Input.SetButton(a[1], a[2] == "down");
+			break;
+		case "touch":
+			if(a[1] == "none") Input.SetTouches();
+			else Input.SetTouches(new Touch(new Vector2(float.Parse(a[1]), float.Parse(a[2])), (TouchPhase)Enum.Parse(typeof(TouchPhase), a[3], true)));
+			break;
+		case "show":
+			Show();
+			break;
+		default:
+			Console.WriteLine("unknown command " + a[0] + " (help lists them)");
+			break;
+		}
+	}
+
+	static string Rest(string line, int skipWords)
+	{
+		string s = line;
+		for(int i = 0; i < skipWords; i++) s = s.Substring(s.IndexOf(' ') + 1).TrimStart();
+		return s;
+	}
+
+	static MethodInfo Method(Type t, string name)
+	{
+		for(; t != null; t = t.BaseType) {
+			MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name);
+			if(m != null) return m;
+		}
+		return null;
+	}
+
+	/// <summary>The active component of the type named, e.g. UIInfo.</summary>
+	static Component Panel(string typeName)
+	{
+		Type t = typeof(global::Main).Assembly.GetType(typeName) ?? typeof(UILabel).Assembly.GetType(typeName);
+		if(t == null) throw new ArgumentException("no type " + typeName);
+		Component c = EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent(t)).FirstOrDefault(x => x != null);
+		if(c == null) throw new ArgumentException("no open " + typeName);
+		return c;
+	}
+
+	static object Field(string panel, string field)
+	{
+		Component c = Panel(panel);
+		FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		if(f == null) throw new ArgumentException(panel + " has no field " + field);
+		return f.GetValue(c);
+	}
+
+	/// <summary>Prints each screen change and each panel opened or closed.</summary>
+	static void Watch()
+	{
+		object screen = GameManager.s?.nowScreen;
+		if(screen != lastScreen) {
+			lastScreen = screen;
+			Console.WriteLine("screen: " + (screen == null ? "none" : screen.GetType().Name));
+		}
+		var open = new HashSet<string>(Scene.Panels.Where(p => p.Value != null && p.Value.activeInHierarchy).Select(p => p.Key));
+		foreach(string p in open.Except(lastOpen)) Console.WriteLine("opened: " + p);
+		foreach(string p in lastOpen.Except(open)) Console.WriteLine("closed: " + p);
+		lastOpen = open;
+	}
+
+	static void Show()
+	{
+		Console.WriteLine("screen: " + (GameManager.s?.nowScreen == null ? "none" : GameManager.s.nowScreen.GetType().Name));
+		var panelObjects = new HashSet<GameObject>(Scene.Panels.Select(p => p.Value));
+		foreach(var p in Scene.Panels.Where(p => p.Value != null && p.Value.activeInHierarchy)) {
+			Console.WriteLine("panel " + p.Key);
+			foreach(UILabel l in p.Value.GetComponentsInChildren<UILabel>()) {
+				if(!l.gameObject.activeInHierarchy || Owner(l.transform, panelObjects) != p.Value) continue;
+				Console.WriteLine("  " + l.gameObject.name + " = " + (l.text ?? "").Replace("\n", "\\n"));
+			}
+		}
+		if(GameManager.bGamePlaying && GameManager.s != null) {
+			UnitStriker st = GameManager.s.striker;
+			if(st != null) Console.WriteLine(string.Format("striker {0} at ({1:0}, {2:0}) HP {3}", st.name, st.X, st.Y, (float)st.HP));
+			foreach(Unit u in GameManager.s.enemyVector.Concat(GameManager.s.enemyxVector).Concat(GameManager.s.d4Vector).Where(u => !u.destroyed)) {
+				Console.WriteLine(string.Format("  unit {0} {1} at ({2:0}, {3:0}) HP {4}", u.ID, u.name, u.X, u.Y, (float)u.HP));
+			}
+			Console.WriteLine("score " + (int)SaveData.tmp_score);
+		}
+		Console.WriteLine("money " + SaveData.money + "  gems " + SaveData.gems);
+	}
+
+	static GameObject Owner(Transform t, HashSet<GameObject> panels)
+	{
+		for(; t != null; t = t.parent) {
+			if(panels.Contains(t.gameObject)) return t.gameObject;
+		}
+		return null;
+	}
+}
