@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The game's state is static, as in Unity, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the Player does, on a fresh save folder.</summary>
+static class Play
+{
+	public static string NewSaveFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		EngineLoop.PersistentDataPath = dir;
+		return dir;
+	}
+
+	/// <summary>A new player on a fresh save folder; the scene loads and Main boots.</summary>
+	public static void Boot()
+	{
+		NewSaveFolder();
+		SaveData.delete();
+		Scene.Load();
+		Frames(5);
+	}
+
+	public static void Frames(int n)
+	{
+		for(int i = 0; i < n; i++) {
+			Scene.Frame();
+		}
+	}
+}
