@@ -44,9 +44,10 @@ static class Program
 			try {
 				Run(a, line);
 			} catch(Exception e) {
-				Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+				Console.WriteLine("error: " + (e is IndexOutOfRangeException ? "missing argument (help lists the commands)"
+					: e is ArgumentException || e is FormatException || e is InvalidCastException ? e.Message : e.ToString()));
 			}
-			if(Scene.ReloadPending) Scene.Load();
+			Reload();
 			Watch();
 			if(EngineLoop.QuitRequested) {
 				Console.WriteLine("quit");
@@ -65,7 +66,8 @@ static class Program
 		case "frames":
 			int n = a.Length > 1 ? int.Parse(a[1]) : 1;
 			for(int i = 0; i < n && !EngineLoop.QuitRequested; i++) {
-				Scene.Frame();
+				EngineLoop.Frame();
+				Reload();
 				Watch();
 			}
 			break;
@@ -73,8 +75,7 @@ static class Program
 			Component panel = Panel(a[1]);
 			MethodInfo m = Method(panel.GetType(), a[2]);
 			if(m == null) throw new ArgumentException(a[1] + " has no method " + a[2]);
-			if(m.GetParameters().Length == 1) panel.gameObject.SendMessage(a[2], panel.gameObject);
-			else panel.gameObject.SendMessage(a[2]);
+			panel.gameObject.SendMessage(a[2], panel.gameObject);	// as a UIButtonMessage sends it
 			break;
 		}
 		case "press": {
@@ -85,9 +86,13 @@ static class Program
 			btn.OnClick();
 			break;
 		}
-		case "popup":
-			((UIPopupList)Field(a[1], a[2])).selection = Rest(line, 3);
+		case "popup": {
+			var list = (UIPopupList)Field(a[1], a[2]);
+			string item = Rest(line, 3);
+			if(list.items.Count > 0 && !list.items.Contains(item)) Console.WriteLine("not in the list; items: " + string.Join(", ", list.items));
+			else list.selection = item;
 			break;
+		}
 		case "slider":
 			((UISlider)Field(a[1], a[2])).sliderValue = float.Parse(a[3]);
 			break;
@@ -103,7 +108,8 @@ static class Program
 				Input.SetKey(key, a[2] == "down");
 			} else {
 				Input.SetKey(key, true);
-				Scene.Frame();
+				EngineLoop.Frame();
+				Reload();
 				Input.SetKey(key, false);
 			}
 			break;
@@ -125,6 +131,13 @@ static class Program
 			Console.WriteLine("unknown command " + a[0] + " (help lists them)");
 			break;
 		}
+	}
+
+	static void Reload()
+	{
+		if(!Scene.ReloadPending) return;
+		Console.WriteLine("level load: the scene loads again");
+		Scene.Load();
 	}
 
 	static string Rest(string line, int skipWords)
@@ -183,8 +196,11 @@ static class Program
 			Console.WriteLine("panel " + p.Key);
 			foreach(UILabel l in p.Value.GetComponentsInChildren<UILabel>()) {
 				if(!l.gameObject.activeInHierarchy || Owner(l.transform, panelObjects) != p.Value) continue;
-				Console.WriteLine("  " + l.gameObject.name + " = " + (l.text ?? "").Replace("\n", "\\n"));
+				Console.WriteLine("  " + PathIn(l.transform, p.Value) + " = " + (l.text ?? "").Replace("\n", "\\n"));
 			}
+			string[] buttons = p.Value.GetComponentsInChildren<UIButtonMessage>()
+				.Where(b => b.gameObject.activeInHierarchy && Owner(b.transform, panelObjects) == p.Value).Select(b => b.gameObject.name == b.functionName ? b.functionName : b.gameObject.name + ":" + b.functionName).ToArray();
+			if(buttons.Length > 0) Console.WriteLine("  buttons: " + string.Join(" ", buttons));
 		}
 		if(GameManager.bGamePlaying && GameManager.s != null) {
 			UnitStriker st = GameManager.s.striker;
@@ -195,6 +211,13 @@ static class Program
 			Console.WriteLine("score " + (int)SaveData.tmp_score);
 		}
 		Console.WriteLine("money " + SaveData.money + "  gems " + SaveData.gems);
+	}
+
+	static string PathIn(Transform t, GameObject panel)
+	{
+		string s = t.name;
+		for(t = t.parent; t != null && t.gameObject != panel; t = t.parent) s = t.name + "/" + s;
+		return s;
 	}
 
 	static GameObject Owner(Transform t, HashSet<GameObject> panels)

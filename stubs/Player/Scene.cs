@@ -44,6 +44,7 @@ public static class Scene
 		{ "UIMsgBox._label", "window" }, { "UIMsgBox.photo", "window" }, { "UIMsgBox._OK", "window" },
 		{ "UIMsgBox._OK1", "window" }, { "UIMsgBox._CANCEL1", "window" },
 		{ "UIMsgBox._labelTmp", "windowTmp" }, { "UIMsgBox.photoTmp", "windowTmp" },
+		{ "UIFPS.textList", "_consoleWindow" }, { "UIFPS._Input", "_consoleWindow" }, { "UIFPS._labelFPS", "_fpsWindow" },
 	};
 	// Scene objects that start inactive (templates and holders; every UIManager field is inactive too).
 	static readonly HashSet<string> inactive = new HashSet<string> {
@@ -146,7 +147,7 @@ public static class Scene
 		for(; t != null && t.Assembly == game; t = t.BaseType) {
 			if(t == typeof(Fx_Template)) continue;	// its object links are optional and null-checked
 			foreach(FieldInfo f in t.GetFields(Inst)) {
-				if((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly) yield return f;
+				if((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly) yield return f;
 			}
 		}
 	}
@@ -207,7 +208,6 @@ public static class Scene
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
 		if(inactive.Contains(key) || owner is UIManager) go.SetActive(false);
-		if(overlays.Contains(name)) go.transform.localPosition = new Vector3(0, 0, -10);
 		Component made = null;
 		if(extras.TryGetValue(key, out Type[] more)) {
 			foreach(Type x in more) {
@@ -216,8 +216,10 @@ public static class Scene
 			}
 		}
 		if(ft != typeof(GameObject)) made = Create(go, ft);
+		// Moved once its children exist (a child set under a parent keeps its world position), so they move with it.
+		if(overlays.Contains(name)) go.transform.localPosition = new Vector3(0, 0, -10);
 		if(made is ShipSelectButton ship) ship.index = index;
-		if(owner is UIManager || (made != null && made.GetType().Assembly == game && made.GetType().GetMethod("open") != null && !made.GetType().Name.EndsWith("ListItem"))) {
+		if(owner is UIManager || (made != null && made.GetType().Assembly == game && made.GetType().GetMethods().Any(m => m.Name == "open") && !made.GetType().Name.EndsWith("ListItem"))) {
 			Panels.Add(new KeyValuePair<string, GameObject>(name + " (" + (made != null ? made.GetType().Name : "GameObject") + ")", go));
 		}
 		if(receivers.TryGetValue(key, out string fn)) {
@@ -278,7 +280,32 @@ public static class Scene
 			foreach(string lang in new[] { "ENGLISH", "GERMAN", "KOREAN", "JAPANEASE", "CHINEASE1", "CHINEASE2" }) {
 				if(Get(g, lang) is string name && name != "") list.Add(name);
 			}
+			// Captions in the table's language: a UILabelLocal's object name is its text key.
+			foreach(string key in new[] { "sound_effect", "sound_music", "vibration", "option_myinfo", "language" }) {
+				GameObject label = Named(us.gameObject, key);
+				label.AddComponent<UILabel>();
+				label.AddComponent<UILabelLocal>();
+			}
+		} else if(c is UIInfo) {
+			// UIGameInfo, which no code opens, hangs in front of the info page; a button there opens it.
+			GameObject page = Named(c.gameObject, "uiGameInfo");
+			page.SetActive(false);
+			Wire(Create(page, typeof(UIGameInfo)), Named(c.gameObject, "openGameInfo"), "open", false);
+			page.transform.localPosition = new Vector3(0, 0, -10);
+			Panels.Add(new KeyValuePair<string, GameObject>("uiGameInfo (UIGameInfo)", page));
+		} else if(c is UIFPS fps) {
+			// The fps overlay shows from the start; its console writes into a label.
+			fps.gameObject.SetActive(true);
+			fps.textList.textLabel = fps.textList.gameObject.AddComponent<UILabel>();
+		} else if(c is UIManager um) {
+			// The guide page's own script is not in src: its close button hides it.
+			Wire(um.uiGuide.AddComponent<GuidePage>(), Named(um.uiGuide, "OnBtnClose"), "OnBtnClose", true);
 		}
+	}
+
+	class GuidePage : MonoBehaviour
+	{
+		void OnBtnClose() { gameObject.SetActive(false); }
 	}
 
 	static GameObject Named(GameObject parent, string name)
