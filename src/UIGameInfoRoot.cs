@@ -55,7 +55,7 @@ public class UIGameInfoRoot : UI
 		Application.OpenURL("http://www.studio.example");
 		// The link opens every time, but the flag makes the coin reward a one-time grant.
 		if(SaveData.appHomepage == false) {
-			MyFlurryManager.s.logEvent("reward facebook");
+			MyFlurryManager.s.logEvent("reward homepage");
 			SaveData.appHomepage = true;
 			SaveData.money += (int)SaveData.REWARD_GOLD;
 			// Any pending message box is closed first so the reward message is not hidden behind
