@@ -25,11 +25,12 @@ public class SaveData
 	const int DIAMOND_PRICE = 90000000;
 
 	// 기체별, 레벨별 가격: [0] 은 구입 가격, [n] 은 레벨 n 으로 올리는 가격
+	// 한 기체는 한 가지 화폐로만 판다 (UISelect.updateUI 가 구입 가격으로 화폐를 고른다)
 	internal static readonly int[][] prices = {
 		new int[] { 0, 500, 1000, 2000, 4000 },
 		new int[] { 2000, 1000, 2000, 4000, 8000 },
 		new int[] { 5000, 2000, 4000, 8000, 16000 },
-		new int[] { 90000030, 3000, 6000, 12000, 24000 },
+		new int[] { 90000030, 90000003, 90000006, 90000009, 90000012 },
 		new int[] { 90000050, 90000005, 90000010, 90000015, 90000020 },
 		new int[] { 90000100, 90000010, 90000020, 90000030, 90000040 },
 	};
@@ -222,6 +223,8 @@ public class SaveData
 		{
 			w.Write(b);
 		}
+		// 구글 플레이에 접속해 있으면 다음 실행 때 자동 로그인
+		autoGPGLogin = MyGPGManager.s != null && MyGPGManager.s.isLoggedIn;
 		w.Write(autoGPGLogin);
 		w.Flush();
 		File.WriteAllBytes(pathSave, ms.ToArray());

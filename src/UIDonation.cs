@@ -37,6 +37,7 @@ public class UIDonation : UI {
             donation += 100;
 
 			GameObject go		= (GameObject)Instantiate(_listItem.gameObject);
+			go.SetActiveRecursively(true);
 			go.transform.parent	= _listRoot.transform;		
 			go.transform.localPosition	= _listItem.transform.localPosition;
 			go.transform.localScale		= _listItem.transform.localScale;

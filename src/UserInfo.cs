@@ -15,7 +15,7 @@ public class UserInfo
 	public string link_photo;
 	public Texture photo;
 	public bool open_privacy = true;
-	public int score;
+	public int score = -1;	// -1: not on the server (the friend row offers an invite)
 	public int rank;
 	public int rankTxt;
 	public int ship;

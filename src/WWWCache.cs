@@ -1,16 +1,15 @@
-using System;
 using System.IO;
 using UnityEngine;
 
 /// <summary>
 /// Keeps downloaded files (friend photos) under Application.persistentDataPath/cache, one file a
-/// URL.
+/// URL, named by the MD5 of the URL.
 /// </summary>
 public class WWWCache
 {
 	static string getPath(string url)
 	{
-		return Path.Combine(Application.persistentDataPath, "cache", Uri.EscapeDataString(url));
+		return Path.Combine(Application.persistentDataPath, "cache", MySecurityUtil.GetMd5Hash(url));
 	}
 
 	// 저장된 파일이 있으면 그 파일을, 없으면 url 을 읽는다

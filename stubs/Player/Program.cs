@@ -199,8 +199,14 @@ static class Program
 				Console.WriteLine("  " + PathIn(l.transform, p.Value) + " = " + (l.text ?? "").Replace("\n", "\\n"));
 			}
 			string[] buttons = p.Value.GetComponentsInChildren<UIButtonMessage>()
-				.Where(b => b.gameObject.activeInHierarchy && Owner(b.transform, panelObjects) == p.Value).Select(b => b.gameObject.name == b.functionName ? b.functionName : b.gameObject.name + ":" + b.functionName).ToArray();
+				.Where(b => b.gameObject.activeInHierarchy && Owner(b.transform, panelObjects) == p.Value).Select(b => (b.gameObject.name == b.functionName ? b.functionName : b.gameObject.name + ":" + b.functionName)
+				+ (b.GetComponent<UIButton>() is UIButton u && !u.isEnabled ? "(disabled)" : "")).ToArray();
 			if(buttons.Length > 0) Console.WriteLine("  buttons: " + string.Join(" ", buttons));
+			// Sliders and popup lists with their values.
+			foreach(Component w in p.Value.GetComponentsInChildren<Component>().Where(w => (w is UISlider || w is UIPopupList) && Owner(w.transform, panelObjects) == p.Value)) {
+				Console.WriteLine("  " + PathIn(w.transform, p.Value) + " = " + (w is UISlider sl ? sl.sliderValue.ToString("0.##")
+					: ((UIPopupList)w).selection + "  (items: " + string.Join(", ", ((UIPopupList)w).items) + ")"));
+			}
 		}
 		if(GameManager.bGamePlaying && GameManager.s != null) {
 			UnitStriker st = GameManager.s.striker;
@@ -208,6 +214,8 @@ static class Program
 			foreach(Unit u in GameManager.s.enemyVector.Concat(GameManager.s.enemyxVector).Concat(GameManager.s.d4Vector).Where(u => !u.destroyed)) {
 				Console.WriteLine(string.Format("  unit {0} {1} at ({2:0}, {3:0}) HP {4}", u.ID, u.name, u.X, u.Y, (float)u.HP));
 			}
+			Console.WriteLine(string.Format("  shots {0} ours, {1} theirs; allies {2}; SP {3}/{4}; bomb {5}/{6}, {7} left", GameManager.s.allyBulletVector.Count, GameManager.s.enemyBulletVector.Count,
+				GameManager.s.allyVector.Count + GameManager.s.d7Vector.Count, ScreenGame.spCount, (int)SaveData.TIME_SP_CHARGE, ScreenGame.bombCnt, (int)SaveData.TIME_BOMB_CHARGE, SaveData.bomb));
 			Console.WriteLine("score " + (int)SaveData.tmp_score);
 		}
 		Console.WriteLine("money " + SaveData.money + "  gems " + SaveData.gems);

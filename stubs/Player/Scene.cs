@@ -68,7 +68,7 @@ public static class Scene
 	static readonly string[] closeNames = { "OnBtnBack", "OnBtnClose", "OnBtnShopOK", "OnBtnCancel", "OnBtnResume" };
 	// Panels shown over others; the back key picks the close button with the smallest z.
 	static readonly HashSet<string> overlays = new HashSet<string> {
-		"uiSetting", "uiShop", "uiGPG", "uiOption", "uiDailyBonus", "uiInvitationEvent", "uiGameMenu", "uiCustomAD", "_UICharge",
+		"uiSetting", "uiShop", "uiGPG", "uiOption", "uiDailyBonus", "uiInvitationEvent", "uiGameMenu", "uiCustomAD", "_UICharge", "uiGuide",
 	};
 	static readonly string[] billingSkus = { "gem10", "gem20", "gem50", "gem100", "gem200", "hearts", "magnets" };
 
@@ -297,6 +297,12 @@ public static class Scene
 			// The fps overlay shows from the start; its console writes into a label.
 			fps.gameObject.SetActive(true);
 			fps.textList.textLabel = fps.textList.gameObject.AddComponent<UILabel>();
+		} else if(c is UISocial so) {
+			// Only the player's own rows show the high score; the list rows' templates have no such label.
+			foreach(UIFriendListItem row in new[] { so._listItem, so._listItemAll }) {
+				UnityEngine.Object.Destroy(row._labelHScore.gameObject);
+				row._labelHScore = null;
+			}
 		} else if(c is UIManager um) {
 			// The guide page's own script is not in src: its close button hides it.
 			Wire(um.uiGuide.AddComponent<GuidePage>(), Named(um.uiGuide, "OnBtnClose"), "OnBtnClose", true);
@@ -312,6 +318,7 @@ public static class Scene
 	{
 		var go = new GameObject(name);
 		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
 		return go;
 	}
 

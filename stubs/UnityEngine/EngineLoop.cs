@@ -376,7 +376,7 @@ namespace UnityEngine
 		{
 			object y = routine.Current;
 			if (y is WaitForSeconds) return Time.time >= resumeAt;
-			if (y is WWW w) return w.isDone;
+			if (y is WWW w) return w.WaitDone();
 			if (y is Coroutine c) return c.done;
 			return true;
 		}

@@ -84,6 +84,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient http = new HttpClient();
 		volatile bool done;
+		Task fetch;
 		byte[] data;
 		string err;
 
@@ -108,7 +109,14 @@ namespace UnityEngine
 				done = true;
 				return;
 			}
-			Task.Run(async () =>
+			if (!new Uri(url).IsLoopback)
+			{
+				// This device is offline but for servers on this machine.
+				err = "Could not resolve host: " + new Uri(url).Host;
+				done = true;
+				return;
+			}
+			fetch = Task.Run(async () =>
 			{
 				try
 				{
@@ -123,10 +131,19 @@ namespace UnityEngine
 				done = true;
 			});
 		}
+
+		/// <summary>Frames here don't take real time, so a coroutine waiting on a download waits for it (30 s at
+		/// most) and goes on in the next frame.</summary>
+		internal bool WaitDone()
+		{
+			if (fetch != null) fetch.Wait(30000);
+			return done;
+		}
 	}
 
 	/// <summary>The Java bridge has no Java here: calls are printed; a Java object asked for is another such
-	/// printing object, any other answer is its type's default.</summary>
+	/// printing object, getCurrentLanguage the current culture as a Java locale names it ("zh_TW"), any other
+	/// answer is its type's default.</summary>
 	public class AndroidJavaObject
 	{
 		readonly string className;
@@ -153,7 +170,11 @@ namespace UnityEngine
 			return Answer<FieldType>(fieldName);
 		}
 
-		static T Answer<T>(string name) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name, true) : default(T); }
+		static T Answer<T>(string name)
+		{
+			if(name == "getCurrentLanguage") return (T)(object)System.Globalization.CultureInfo.CurrentUICulture.Name.Replace('-', '_');
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name, true) : default(T);
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
