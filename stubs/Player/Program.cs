@@ -83,7 +83,10 @@ static class Program
 			UIButtonMessage btn = EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy && g.name == name)
 				.Select(g => g.GetComponent<UIButtonMessage>()).FirstOrDefault(b => b != null);
 			if(btn == null) throw new ArgumentException("no active button " + name);
+			// The open tutorial lets only its highlighted object take input, and closes once it is used.
+			if(!UITutorial.s.isAvailableObject(btn.gameObject)) throw new ArgumentException("the tutorial lets only its highlighted object take input");
 			btn.OnClick();
+			if(UITutorial.s._exceptObj == btn.gameObject) UITutorial.s.close();
 			break;
 		}
 		case "popup": {
