@@ -22,6 +22,10 @@ static class Play
 	{
 		NewSaveFolder();
 		SaveData.delete();
+		// The game's static modes start as a new run of the program has them.
+		MyGlobal.bRealEndlessMode = false;
+		MyGlobal.isCheatMode.Value = false;
+		MyGlobal.isInvincible.Value = false;
 		Scene.Load();
 		Frames(5);
 	}
