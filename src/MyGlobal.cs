@@ -75,6 +75,16 @@ public class MyGlobal : MonoBehaviour
 		s = this;
 	}
 
+	// 로그인 없이도 랭킹 기간을 이번 달로 유지한다. LateUpdate 라서 기간이 끝난 프레임에는
+	// UIRanking.Update 가 먼저 순위를 초기화하고 화면을 한 번 다시 연다.
+	void LateUpdate()
+	{
+		if( getCurrentTimeSec() >= endlessEndTimeSec )
+		{
+			updateRankingPeriod();
+		}
+	}
+
 	public static long getCurrentTimeSec()
 	{
 		return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
