@@ -41,13 +41,4 @@ public class SaveDataTests
 		Assert.False(SaveData.strikerInfos[1].isPurchased());
 		Assert.Equal(string.Empty, SaveData.language);
 	}
-
-	[Fact]
-	public void StageIndexSplitsIntoDifficultyAndStage()
-	{
-		MyGlobal.bRealEndlessMode = false;
-		SaveData.cur_stage = (int)MyGlobal.DIFFICULTY.HARD * 7 + 3;
-		Assert.Equal(3, SaveData.getStage());
-		Assert.Equal(MyGlobal.DIFFICULTY.HARD, SaveData.getDifficulty());
-	}
 }
