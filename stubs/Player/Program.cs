@@ -11,7 +11,8 @@ static class Program
 {
 	const string Help = @"commands:
   frames N                          run N frames (stops early when the game quits)
-  click <Panel> <Method>            send a button message to the open panel of that type
+  click <Panel> <Method>            click the open panel's button that sends Method (OnClick and
+                                    OnAnimationEnd, the panel's click and animation events, go to it)
   press <objectName>                click the active button object of that name
   popup <Panel> <field> <item>      choose an item of the panel's popup list
   slider <Panel> <field> <value>    move the panel's slider
@@ -73,9 +74,15 @@ static class Program
 			break;
 		case "click": {
 			Component panel = Panel(a[1]);
-			MethodInfo m = Method(panel.GetType(), a[2]);
-			if(m == null) throw new ArgumentException(a[1] + " has no method " + a[2]);
-			panel.gameObject.SendMessage(a[2], panel.gameObject);	// as a UIButtonMessage sends it
+			// NGUI sends OnClick to a clicked panel itself, and the menu's open animation ends with OnAnimationEnd.
+			if(a[2] == "OnClick" || a[2] == "OnAnimationEnd") {
+				panel.gameObject.SendMessage(a[2]);
+				break;
+			}
+			UIButtonMessage btn = EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UIButtonMessage>())
+				.FirstOrDefault(b => b != null && b.functionName == a[2] && (b.target ?? b.gameObject) == panel.gameObject);
+			if(btn == null) throw new ArgumentException(a[1] + " has no active button for " + a[2]);
+			Press(btn);
 			break;
 		}
 		case "press": {
@@ -83,10 +90,7 @@ static class Program
 			UIButtonMessage btn = EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy && g.name == name)
 				.Select(g => g.GetComponent<UIButtonMessage>()).FirstOrDefault(b => b != null);
 			if(btn == null) throw new ArgumentException("no active button " + name);
-			// The open tutorial lets only its highlighted object take input, and closes once it is used.
-			if(!UITutorial.s.isAvailableObject(btn.gameObject)) throw new ArgumentException("the tutorial lets only its highlighted object take input");
-			btn.OnClick();
-			if(UITutorial.s._exceptObj == btn.gameObject) UITutorial.s.close();
+			Press(btn);
 			break;
 		}
 		case "popup": {
@@ -150,13 +154,15 @@ static class Program
 		return s;
 	}
 
-	static MethodInfo Method(Type t, string name)
+	/// <summary>A click on the button, as NGUI's input delivers it: not to a disabled button, and while the tutorial is
+	/// open only to its highlighted object, which closes the tutorial once it is used.</summary>
+	static void Press(UIButtonMessage btn)
 	{
-		for(; t != null; t = t.BaseType) {
-			MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name);
-			if(m != null) return m;
-		}
-		return null;
+		UIButton b = btn.GetComponent<UIButton>();
+		if(b != null && !b.isEnabled) throw new ArgumentException(btn.name + " is disabled");
+		if(!UITutorial.s.isAvailableObject(btn.gameObject)) throw new ArgumentException("the tutorial lets only its highlighted object take input");
+		btn.OnClick();
+		if(UITutorial.s._exceptObj == btn.gameObject) UITutorial.s.close();
 	}
 
 	/// <summary>The active component of the type named, e.g. UIInfo.</summary>

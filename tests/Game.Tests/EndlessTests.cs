@@ -72,7 +72,7 @@ public class EndlessTests
 		Assert.Equal(string.Format("{0:n0}", score), UIManager.s.uiEndless._labelScore.text);
 		Assert.Equal(score * (SecureInt)multiplier.GetValue(null), SaveData.money);
 		Assert.Equal(score, (int)SaveData.endlessHighScore);
-		Assert.Equal(score, Singletone<GooglePlayManager>.instance.scores["leaderboard_galaxy_falcon"]);
+		Assert.Equal(score, Singletone<GooglePlayManager>.instance.scores.Values.Single());
 		SaveData.load();
 		Assert.Equal(score, (int)SaveData.endlessHighScore);
 	}

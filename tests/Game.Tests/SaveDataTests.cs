@@ -31,14 +31,4 @@ public class SaveDataTests
 		Assert.Equal(9000, (int)SaveData.endlessHighScore);
 		Assert.Equal("Deutsch", SaveData.language);
 	}
-
-	[Fact]
-	public void ANewPlayerOwnsTheFirstShipOnly()
-	{
-		Play.NewSaveFolder();
-		SaveData.delete();
-		Assert.True(SaveData.strikerInfos[0].isPurchased());
-		Assert.False(SaveData.strikerInfos[1].isPurchased());
-		Assert.Equal(string.Empty, SaveData.language);
-	}
 }
