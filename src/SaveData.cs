@@ -94,12 +94,12 @@ public class SaveData
 		get { return Path.Combine(Application.persistentDataPath, "setting.dat"); }
 	}
 
-	// 새로 시작하는 플레이어의 상태: 0번 기체만 가지고 첫 스테이지만 열려 있다
+	// 새로 시작하는 플레이어의 상태: 기체 없이 튜토리얼이 쓰는 골드 (0번 구입 0, 0번 업그레이드, 1번 구입) 와 폭탄 3개, 첫 스테이지만 열려 있다
 	static void reset()
 	{
-		money = 0;
+		money = getPrice(0, 1) + getPrice(1, 0);
 		gems = 0;
-		bomb = 0;
+		bomb = 3;
 		heart_plus = false;
 		magnetic_plus = false;
 		tutorial = 0;
@@ -110,7 +110,7 @@ public class SaveData
 		strikerInfos = new StrikerInfo[STRIKER_COUNT];
 		for( int i = 0; i < STRIKER_COUNT; ++i )
 		{
-			strikerInfos[i] = new StrikerInfo(i, i == 0 ? 0 : -1);
+			strikerInfos[i] = new StrikerInfo(i, -1);
 		}
 		endlessHighScore = new SecureInt(0);
 		tmp_cur_stage_endless = new SecureInt(GameManager.ENDLESS_START_STAGE);

@@ -9,8 +9,7 @@ public class CampaignTests
 	/// <summary>A player past the ship-select tutorial on the stage select, as after OnBtnCampaign.</summary>
 	static void ToStageSelect(int stageUnlocks = 1)
 	{
-		Play.Boot();
-		SaveData.tutorial = 8;
+		Play.BootPastTutorial();
 		SaveData.stageUnlocks = stageUnlocks;
 		UIManager.s.uiMainMenu.gameObject.SendMessage("OnBtnCampaign", UIManager.s.uiMainMenu.gameObject);
 	}
@@ -118,7 +117,7 @@ public class CampaignTests
 	[Fact]
 	public void AClearPaysGemsFirstThenGoldThenNothing()
 	{
-		Play.Boot();
+		Play.BootPastTutorial();
 		SaveData.cur_stage = 16;	// HARD, stage 3
 		string[] paid = new string[3];
 		for(int i = 0; i < 3; i++) {
@@ -136,5 +135,65 @@ public class CampaignTests
 		GameManager.s.setScreen(new ScreenBriefing(0f));
 		UIManager.s.uiWin.gameObject.SendMessage("OnBtnQuit");
 		Assert.IsType<ScreenStage>(GameManager.s.nowScreen);
+	}
+
+	/// <summary>A tap as NGUI gives it while the tutorial filters input; using the highlighted object closes the step.</summary>
+	static void Tap(Component button)
+	{
+		Assert.True(UITutorial.s.gameObject.activeSelf);
+		Assert.True(UITutorial.s.isAvailableObject(button.gameObject));
+		button.GetComponent<UIButtonMessage>().OnClick();
+		UITutorial.s.close();
+		Play.Frames(10);
+	}
+
+	static void Hold(string button, bool down)
+	{
+		Input.SetButton(button, down);
+		Play.Frames(2);
+	}
+
+	[Fact]
+	public void ANewPlayerWalksTheTutorialFromTheFirstShipToTheBombAndThenGetsTips()
+	{
+		Play.Boot();
+		UIMsgBox.s.expireTicksDate = int.MaxValue;	// behind the expiry check: boxes close again
+		UIManager.s.uiMainMenu.gameObject.SendMessage("OnBtnCampaign", UIManager.s.uiMainMenu.gameObject);
+		Button("Stage_0_0").OnClick();
+		Play.Frames(10);
+		UISelect ui = UIManager.s.uiSelect;
+		Assert.Equal(0, SaveData.tutorial);
+		Hold("Fire1", true);
+		Hold("Fire1", false);
+		Assert.Equal(1, SaveData.tutorial);
+		Assert.False(SaveData.strikerInfos[0].isPurchased());
+		Tap(ui._btnBuy);
+		Assert.Equal(string.Format(Strings.s.ALERT_CHECK_BUY, GameManager.s.striker.name, Strings.s.icon_gold, "0"), UIMsgBox.s._label.text);
+		Tap(UIMsgBox.s._OK1);
+		Assert.Equal(0, SaveData.strikerInfos[0].level);
+		Tap(ui._btnUpgrade);
+		Tap(UIMsgBox.s._OK1);
+		Assert.Equal(1, SaveData.strikerInfos[0].level);
+		Tap(ui._btnBuy);
+		Tap(UIMsgBox.s._OK1);
+		Assert.Equal(0, SaveData.strikerInfos[1].level);
+		Assert.Equal(0, SaveData.money);
+		Tap(ui._selectButtons[0]);
+		Tap(ui._btnStart);
+		Assert.Equal(6, SaveData.tutorial);
+		Assert.True(RunUntil(() => UITutorial.s.gameObject.activeSelf, 600));
+		Assert.Equal(6, SaveData.tutorial);
+		Hold("Fire1", true);
+		Hold("Fire1", false);
+		Assert.True(RunUntil(() => UITutorial.s.gameObject.activeSelf, 600));
+		Assert.Equal(7, SaveData.tutorial);
+		Hold("Fire2", true);
+		Hold("Fire2", false);
+		Assert.Equal(8, SaveData.tutorial);
+		Assert.True(RunUntil(() => GameManager.s.nowScreen is ScreenBriefing, 3000));
+		UIManager.s.uiWin.gameObject.SendMessage("OnBtnNext");
+		Play.Frames(250);
+		Assert.False(UITutorial.s.gameObject.activeSelf);
+		Assert.Equal(Strings.s.ALERT_TIP_TRAINING0, UIMsgBox.s._label.text);
 	}
 }

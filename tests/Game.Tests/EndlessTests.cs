@@ -20,9 +20,8 @@ public class EndlessTests
 	/// <summary>A new player (tutorial done) presses Endless, closes the ranking and starts a run with ship 0.</summary>
 	static void StartRun(int money, int gems, bool heartPlusAndLogin = false)
 	{
-		Play.Boot();
+		Play.BootPastTutorial();
 		foreach(var pool in new[] { FxKillMark._fxList0, FxKillMark._fxList1, FxKillMark._fxList2 }) pool.Clear();	// stars of an earlier scene
-		SaveData.tutorial = 8;
 		SaveData.heart_plus = heartPlusAndLogin;
 		SaveData.money = money;
 		SaveData.gems = gems;

@@ -68,7 +68,7 @@ public class OnlineTests : IDisposable
 	/// <summary>A new player signs in to Facebook from the options panel of the main menu (profile: the stand-in's file).</summary>
 	static void SignIn(string profile = null)
 	{
-		Play.Boot();
+		Play.BootPastTutorial();
 		UIMsgBox.s.expireTicksDate = int.MaxValue;	// behind the expiry check, in this test only
 		if(profile != null) File.WriteAllText(FB.ProfilePath, profile);
 		Click(UIManager.s.uiMainMenu, "OnBtnOption");

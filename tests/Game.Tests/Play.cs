@@ -30,6 +30,15 @@ static class Play
 		Frames(5);
 	}
 
+	/// <summary>As Boot, then a player past the tutorial who owns ship 0 alone, with no gold and no bombs.</summary>
+	public static void BootPastTutorial()
+	{
+		Boot();
+		SaveData.tutorial = 8;
+		SaveData.strikerInfos[0].level = 0;
+		SaveData.money = SaveData.bomb = 0;
+	}
+
 	public static void Frames(int n)
 	{
 		for(int i = 0; i < n; i++) {

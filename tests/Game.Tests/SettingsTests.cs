@@ -58,7 +58,7 @@ public class SettingsTests
 	[Fact]
 	public void ARewardPaysOnceAndIsSaved()
 	{
-		Play.Boot();
+		Play.BootPastTutorial();
 		UIManager.s.uiMainMenu.SendMessage("OnBtnInfo");
 		UIManager.s.uiInfo.SendMessage("OnBtnRate");
 		UIManager.s.uiInfo.SendMessage("OnBtnRate");

@@ -26,7 +26,7 @@ public class ShopTests
 	/// <summary>Main menu → campaign → first stage → ship select, the tutorial done.</summary>
 	static UISelect Hangar()
 	{
-		Play.Boot();
+		Play.BootPastTutorial();
 		SaveData.tutorial = 6;
 		SaveData.dailyBonusGetDay = MyGlobal.getSec2Day(MyGlobal.getCurrentTimeSec());
 		Click(UIManager.s.uiMainMenu, "OnBtnCampaign");
@@ -39,7 +39,7 @@ public class ShopTests
 	/// <summary>Main menu → info page → shop.</summary>
 	static UIShop Shop()
 	{
-		Play.Boot();
+		Play.BootPastTutorial();
 		Click(UIManager.s.uiMainMenu, "OnBtnInfo");
 		Click(UIManager.s.uiInfo, "OnBtnStore");
 		Assert.True(UIManager.s.uiShop.gameObject.activeInHierarchy);
