@@ -147,7 +147,7 @@ public class UIFriendListItem : UI {
 						if( SaveData.strikerInfos[3].level < 0 )
 							SaveData.strikerInfos[3].level = 0;
 							
-					    UIMsgBox.show( string.Format(Strings.s.invitation_reward_success , Strings.s.ship2), UIMsgBox.TYPE.OK_CANCEL, null, 4);
+					    UIMsgBox.show( string.Format(Strings.s.invitation_reward_success , Strings.s.ship3), UIMsgBox.TYPE.OK_CANCEL, null, 4);
 					}
 
 					SaveData.save();

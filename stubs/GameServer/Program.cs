@@ -3,7 +3,8 @@
 // "result" ("OK" or a "fail ..." text) and the fields of the matching return_* class.
 //   dotnet run --project stubs/GameServer -- [--port N] [--coupons FILE] [CODE=AMOUNT[@YYYY-MM-DD] ...]
 // The port is --port, else the environment variable GAME_SERVER_PORT, else 8480. Coupons come from
-// the arguments or the file (one a line); each pays once, and after its date it is expired.
+// the arguments or the file (one a line); each pays once an account, and after its date it is expired.
+// A partner app's reward is the coupon named by the app's bundle id (e.g. com.example.morningkit=0).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -35,7 +36,7 @@ public class GameServer
 	{
 		public int amount;
 		public DateTime expires = DateTime.MaxValue;
-		public bool used;
+		public HashSet<string> usedBy = new HashSet<string>();
 	}
 
 	readonly HttpListener listener = new HttpListener();
@@ -89,7 +90,7 @@ public class GameServer
 	object Answer(string command, NameValueCollection f)
 	{
 		if (command == "login") return Login(f["login_id"], f["name"], f["open_privacy"]);
-		if (command == "coupon") return UseCoupon(f["code"]);
+		if (command == "coupon") return UseCoupon(f["code"], f["account_id"]);
 		User me = users.Find(u => u.account_id == f["account_id"]);
 		if (me == null) return new { result = "fail no user" };
 		string field = f["field"];
@@ -128,13 +129,13 @@ public class GameServer
 		return new { result = "OK", account_id = u.account_id, last_login_time = last };
 	}
 
-	object UseCoupon(string code)
+	object UseCoupon(string code, string account_id)
 	{
 		Coupon c;
 		if (!coupons.TryGetValue(code.ToLower(), out c)) return new { result = "fail no coupon" };
-		if (c.used) return new { result = "fail already get" };
+		if (c.usedBy.Contains(account_id)) return new { result = "fail already get" };
 		if (DateTime.Now >= c.expires) return new { result = "fail coupon expired" };
-		c.used = true;
+		c.usedBy.Add(account_id);
 		return new { result = "OK", amount = c.amount };
 	}
 

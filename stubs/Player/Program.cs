@@ -13,14 +13,15 @@ static class Program
   frames N                          run N frames (stops early when the game quits)
   click <Panel> <Method>            click the open panel's button that sends Method (OnClick and
                                     OnAnimationEnd, the panel's click and animation events, go to it)
-  press <objectName>                click the active button object of that name
+  press <objectName>                click the active button object of that name (an enabled one first)
   popup <Panel> <field> <item>      choose an item of the panel's popup list
   slider <Panel> <field> <value>    move the panel's slider
-  input <Panel> <field> <text>      type text into the panel's input and submit it
+  input <Panel> <field> [text]      type text (none: empty) into the panel's input and submit it
   key <KeyCode> [down|up]           press a key (default: down this frame, up the next)
   axis <name> <value>               set an input axis (Horizontal, Vertical)
   button <name> down|up             hold or release a button (Fire1, Fire2)
   touch <x> <y> began|moved|ended   touch the screen; touch none lifts every finger
+  leave                             leave the app and come back (OnApplicationPause true, then false)
   show                              the screen, open panels with their labels, the game state
   help                              this list
   quit                              end";
@@ -88,7 +89,7 @@ static class Program
 		case "press": {
 			string name = line.Substring(line.IndexOf(' ') + 1).Trim();
 			UIButtonMessage btn = EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy && g.name == name)
-				.Select(g => g.GetComponent<UIButtonMessage>()).FirstOrDefault(b => b != null);
+				.Select(g => g.GetComponent<UIButtonMessage>()).Where(b => b != null).OrderBy(b => b.GetComponent<UIButton>() is UIButton u && !u.isEnabled).FirstOrDefault();
 			if(btn == null) throw new ArgumentException("no active button " + name);
 			Press(btn);
 			break;
@@ -105,7 +106,7 @@ static class Program
 			break;
 		case "input": {
 			var box = (UIInput)Field(a[1], a[2]);
-			box.text = Rest(line, 3);
+			box.text = a.Length > 3 ? Rest(line, 3) : "";
 			box.OnInput("\n");	// return submits, as typing it does
 			break;
 		}
@@ -130,6 +131,12 @@ static class Program
 		case "touch":
 			if(a[1] == "none") Input.SetTouches();
 			else Input.SetTouches(new Touch(new Vector2(float.Parse(a[1]), float.Parse(a[2])), (TouchPhase)Enum.Parse(typeof(TouchPhase), a[3], true)));
+			break;
+		case "leave":
+			// The engine tells every active behaviour that the app goes to the background, and again when it is back.
+			foreach(bool pause in new[] { true, false }) {
+				foreach(GameObject g in EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy).ToArray()) g.SendMessage("OnApplicationPause", pause, SendMessageOptions.DontRequireReceiver);
+			}
 			break;
 		case "show":
 			Show();

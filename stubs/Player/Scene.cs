@@ -21,6 +21,7 @@ public static class Scene
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
 		{ "Sounds._channel", 4 }, { "Sounds.shipAttack", 6 }, { "Sounds.shipSP", 6 }, { "Sounds.shipBomb", 6 },
 		{ "UIGame.hearts", 3 }, { "UISelect._selectButtons", 6 }, { "UIRanking._matShip", 6 },
+		{ "UIShop.btnApp", 5 },
 	};
 	// Components the code gets from a field's object besides the field's own type (prefabs and templates).
 	static readonly Dictionary<string, Type[]> extras = new Dictionary<string, Type[]> {
@@ -56,8 +57,10 @@ public static class Scene
 	static readonly Dictionary<string, string> wires = new Dictionary<string, string> {
 		{ "UISelect._btnBuy", "OnBtnUpgrade" }, { "UISelect._btnStart", "OnBtnStartGame" }, { "UISelect._selectButtons", "OnBtnSelect" },
 		{ "UISetting._bntFaceboookON", "OnBtnFacebookON" }, { "UISetting._bntFaceboookOFF", "OnBtnFacebookOFF" },
-		{ "UIShop.btnHeart", "OnBtnShopBuyLife" }, { "UIShop.btnMagnet", "OnBtnShopBuyMagnet" },
+		{ "UIShop.btnHeart", "OnBtnShopBuyLife" }, { "UIShop.btnMagnet", "OnBtnShopBuyMagnet" }, { "UIShop.btnApp", "OnBtnShopApp" },
 	};
+	// Partner apps that the shop lists, by the text key that names each: the item's bundle id and its save index.
+	static readonly string[] apps = { "morningkit", "mousekit", "sketchkit", "timetablekit", "triptobusan" };
 	// Popup lists, sliders and inputs: the message each sends to its panel.
 	static readonly Dictionary<string, string> receivers = new Dictionary<string, string> {
 		{ "UISetting._listLanguage", "OnBtnLanguage" }, { "UISetting._sliderEffect", "OnSliderChangeEffect" },
@@ -303,6 +306,14 @@ public static class Scene
 				UnityEngine.Object.Destroy(row._labelHScore.gameObject);
 				row._labelHScore = null;
 			}
+		} else if(c is UIShop shop) {
+			for(int i = 0; i < apps.Length; i++) {
+				UIAppListItem item = shop.btnApp[i];
+				item.textID = "app_" + apps[i];
+				item.bundleID = "com.example." + apps[i];
+				item.marketURLAndroid = "https://play.google.com/store/apps/details?id=" + item.bundleID;
+				item.saveIndex = i;
+			}
 		} else if(c is UIManager um) {
 			// The guide page's own script is not in src: its close button hides it.
 			Wire(um.uiGuide.AddComponent<GuidePage>(), Named(um.uiGuide, "OnBtnClose"), "OnBtnClose", true);
@@ -349,13 +360,15 @@ public static class Scene
 		var wired = new HashSet<string>();
 		foreach(FieldInfo f in Fields(t)) {
 			string key = f.DeclaringType.Name + "." + f.Name;
-			string fn = wires.TryGetValue(key, out string w) ? w : methods.Select(m => m.Name).FirstOrDefault(m => Plain(m.Substring(5)) == Plain(f.Name));
+			// The Play Games buttons of the menus open the panel through the UIManager.
+			Component target = f.Name == "_btnGPG" ? singletons[typeof(UIManager)] : c;
+			string fn = target != c ? "OnBtnGameCenter" : wires.TryGetValue(key, out string w) ? w : methods.Select(m => m.Name).FirstOrDefault(m => Plain(m.Substring(5)) == Plain(f.Name));
 			if(fn == null) continue;
 			object v = f.GetValue(c);
 			foreach(object o in v is Array a ? a.Cast<object>() : new[] { v }) {
 				GameObject go = o is Component oc && oc != null ? oc.gameObject : o as GameObject;
 				if(go == null || go == c.gameObject) continue;
-				Wire(c, go, fn, key == "UIMsgBox._OK" || IsClose(fn, hasBack));
+				Wire(target, go, fn, key == "UIMsgBox._OK" || IsClose(fn, hasBack));
 				wired.Add(fn);
 			}
 		}

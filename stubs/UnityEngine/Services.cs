@@ -109,6 +109,12 @@ namespace UnityEngine
 				done = true;
 				return;
 			}
+			data = global::FB.Picture(new Uri(url));
+			if (data != null)
+			{
+				done = true;
+				return;
+			}
 			if (!new Uri(url).IsLoopback)
 			{
 				// This device is offline but for servers on this machine.
@@ -142,8 +148,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>The Java bridge has no Java here: calls are printed; a Java object asked for is another such
-	/// printing object, getCurrentLanguage the current culture as a Java locale names it ("zh_TW"), any other
-	/// answer is its type's default.</summary>
+	/// printing object, getCurrentLanguage the current culture as a Java locale names it ("zh_TW"), isAppInstalled
+	/// whether the package is one of those listed, comma-separated, in GAME_INSTALLED_APPS; any other answer is its
+	/// type's default.</summary>
 	public class AndroidJavaObject
 	{
 		readonly string className;
@@ -161,6 +168,7 @@ namespace UnityEngine
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
 		{
 			Call(methodName, args);
+			if (methodName == "isAppInstalled") return (ReturnType)(object)(Array.IndexOf((Environment.GetEnvironmentVariable("GAME_INSTALLED_APPS") ?? "").Split(','), args[0]) >= 0);
 			return Answer<ReturnType>(methodName);
 		}
 

@@ -26,7 +26,7 @@ public class OnlineTests : IDisposable
 		free.Stop();
 		url = "http://127.0.0.1:" + port + "/";
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-		server = new GameServer(port, new[] { "gift=30", "old=5@2013-01-31" });
+		server = new GameServer(port, new[] { "gift=30", "old=5@2013-01-31", "com.example.morningkit=0" });
 		server.Start();
 	}
 
@@ -35,6 +35,7 @@ public class OnlineTests : IDisposable
 		MyFBManager.request_Logout();	// the sign-in outlives a scene, as an SDK session does
 		server.Stop();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+		Environment.SetEnvironmentVariable("GAME_INSTALLED_APPS", null);
 	}
 
 	static void Click(Component panel, string method)
@@ -183,6 +184,35 @@ public class OnlineTests : IDisposable
 		Assert.Equal(30, SaveData.gems);
 	}
 
+	/// <summary>Signed in, the player opens a partner app's store page from the shop, installs it and comes back.</summary>
+	int InstallPartnerApp(string profile)
+	{
+		SignIn(profile);
+		Click(UIManager.s.uiMainMenu, "OnBtnInfo");
+		Click(UIManager.s.uiInfo, "OnBtnStore");
+		UIShop shop = UIManager.s.uiShop;
+		shop.btnApp[0].GetComponent<UIButtonMessage>().OnClick();
+		Environment.SetEnvironmentVariable("GAME_INSTALLED_APPS", "com.example.mousekit,com.example.morningkit");
+		int money = SaveData.money;
+		shop.SendMessage("OnApplicationPause", false);
+		Play.Frames(2);
+		return SaveData.money - money;
+	}
+
+	[Fact]
+	public void AnInstalledPartnerAppPaysOnceAnAccount()
+	{
+		Assert.Equal(1000, InstallPartnerApp(null));
+		Assert.Equal(string.Format(Strings.s.reward_is_given, Strings.s.icon_gold + "1,000"), Said);
+		Assert.True(UIManager.s.uiShop.btnApp[0].isPurchased());
+		UIManager.s.uiShop.SendMessage("OnApplicationPause", false);
+		Play.Frames(2);
+		Assert.Equal(Strings.s.purchased_already, Said);
+		Environment.SetEnvironmentVariable("GAME_INSTALLED_APPS", null);
+		MyFBManager.request_Logout();
+		Assert.Equal(1000, InstallPartnerApp("{\"id\": \"100000000000009\", \"name\": \"Other\"}"));
+	}
+
 	[Fact]
 	public void AnExpiredUnknownOrUnansweredCouponSaysWhyAndPaysNothing()
 	{
@@ -231,7 +261,7 @@ public class OnlineTests : IDisposable
 		SignIn();
 		Endless();
 		UserInfo one = MyFBManager._infoFriends["fb100000000000002"];
-		WWWCache.save(new byte[] { 1, 2, 3 }, one.link_photo);	// its photo, downloaded before
+		one.photo = null;	// the ranking row's download is in the cache: the row reads it from there
 		GameObject go = new GameObject("uiDonation");
 		go.SetActive(false);
 		var d = (UIDonation)typeof(Scene).GetMethod("Create", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { go, typeof(UIDonation) });
