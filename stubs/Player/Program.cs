@@ -7,7 +7,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	const string Help = @"commands:
   frames N                          run N frames (stops early when the game quits)
@@ -163,7 +163,7 @@ static class Program
 
 	/// <summary>A click on the button, as NGUI's input delivers it: not to a disabled button, and while the tutorial is
 	/// open only to its highlighted object, which closes the tutorial once it is used.</summary>
-	static void Press(UIButtonMessage btn)
+	public static void Press(UIButtonMessage btn)
 	{
 		UIButton b = btn.GetComponent<UIButton>();
 		if(b != null && !b.isEnabled) throw new ArgumentException(btn.name + " is disabled");

@@ -109,16 +109,17 @@ namespace UnityEngine
 				done = true;
 				return;
 			}
-			data = global::FB.Picture(new Uri(url));
+			Uri uri = new Uri(url);
+			data = global::FB.Picture(uri);
 			if (data != null)
 			{
 				done = true;
 				return;
 			}
-			if (!new Uri(url).IsLoopback)
+			if (!uri.IsLoopback)
 			{
 				// This device is offline but for servers on this machine.
-				err = "Could not resolve host: " + new Uri(url).Host;
+				err = "Could not resolve host: " + uri.Host;
 				done = true;
 				return;
 			}

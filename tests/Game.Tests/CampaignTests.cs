@@ -137,13 +137,11 @@ public class CampaignTests
 		Assert.IsType<ScreenStage>(GameManager.s.nowScreen);
 	}
 
-	/// <summary>A tap as NGUI gives it while the tutorial filters input; using the highlighted object closes the step.</summary>
+	/// <summary>The Player's tap on the tutorial's highlighted button, which closes the step.</summary>
 	static void Tap(Component button)
 	{
 		Assert.True(UITutorial.s.gameObject.activeSelf);
-		Assert.True(UITutorial.s.isAvailableObject(button.gameObject));
-		button.GetComponent<UIButtonMessage>().OnClick();
-		UITutorial.s.close();
+		Program.Press(button.GetComponent<UIButtonMessage>());
 		Play.Frames(10);
 	}
 
