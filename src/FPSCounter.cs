@@ -12,7 +12,7 @@ public class FPSCounter
     public float current;
 
     private float accum = 0; // FPS accumulated over the interval
-    private int frames  = 1; // Frames drawn over the interval
+    private int frames  = 0; // Frames drawn over the interval
     private float timeleft; // Left time for current interval
     private float delta;
 

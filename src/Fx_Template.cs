@@ -71,7 +71,7 @@ public class Fx_Template : MonoBehaviour
         {
             PlayEffect();
         }
-        else
+        else if (_startDelayTimer != 0)	// not the activation by PlayEffect, whose start is under way
         {
             StopEffect(true);
         }
@@ -109,6 +109,9 @@ public class Fx_Template : MonoBehaviour
 			return;
 		}
 		enabled = true;
+		// With _startDelay 3 the effect starts on the fourth FixedUpdate after this call; with 0
+		// it starts right here in checkInit.
+		_startDelayTimer = 0;
 		
 		if(!gameObject.active)
 		{
@@ -131,10 +134,6 @@ public class Fx_Template : MonoBehaviour
 				gameObject.active = true;
 			}
 		}
-
-		// With _startDelay 3 the effect starts on the fourth FixedUpdate after this call; with 0
-		// it starts right here in checkInit.
-		_startDelayTimer = 0;
 
 		checkInit();
 	}

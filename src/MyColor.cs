@@ -40,7 +40,7 @@ public class MyColor
 		this.r = (byte)r;
 		this.g = (byte)g;
 		this.b = (byte)b;
-		unityColor = new Color(r / 255f, g / 255f, b / 255f);
+		unityColor = new Color(this.r / 255f, this.g / 255f, this.b / 255f);
 	}
 
 #endregion

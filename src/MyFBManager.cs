@@ -248,6 +248,12 @@ public class MyFBManager : MonoBehaviour
             // string, so renaming delayGraphMe breaks this call.
             Invoke("delayGraphMe", 1.0f);
         }
+        else
+        {
+            // A cancelled or failed login gives the options panel's Facebook buttons back.
+            UIManager.s.uiSetting._bntFaceboookON.isEnabled = true;
+            UIManager.s.uiSetting._bntFaceboookOFF.isEnabled = false;
+        }
     }
 
     void delayGraphMe()

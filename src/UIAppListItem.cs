@@ -54,7 +54,7 @@ public class UIAppListItem : MonoBehaviour {
 	
 	public void saveData(string downloadBundleID)
 	{
-		if( downloadBundleID == bundleID)
+		if( downloadBundleID == bundleID && saveIndex > -1 )
 		{
 			SaveData.app[saveIndex] = true;
 

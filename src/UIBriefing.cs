@@ -162,9 +162,8 @@ public class UIBriefing : UI
 			}
 		}
 
-		// The prompt appears only when playCnt is exactly 5 or 10, and playCnt only goes up in
-		// endless mode.
-		if( SaveData.appRate == false && ( SaveData.playCnt == 5 || SaveData.playCnt == 10 ) )
+		// The prompt appears only in endless mode, where playCnt goes up, when it is exactly 5 or 10.
+		if( MyGlobal.bRealEndlessMode && SaveData.appRate == false && ( SaveData.playCnt == 5 || SaveData.playCnt == 10 ) )
  		{
                 UIMsgBox.show(Strings.s.please_rate_us, UIMsgBox.TYPE.OK_CANCEL, (UIMsgBox.BTN btn) =>
                 {

@@ -178,8 +178,8 @@ public class UIFriendListItem : UI {
 		
 		if( _labelHScore != null )
 		{	
-			// A higher score from the server replaces the local endless best.
-			if( (int)SaveData.endlessHighScore < _info.score )
+			// The player's own higher score from the server replaces the local endless best.
+			if( isMe && (int)SaveData.endlessHighScore < _info.score )
 				SaveData.endlessHighScore.Value = _info.score;
 		
 			_labelHScore.gameObject.SetActive( isMe );
@@ -196,9 +196,11 @@ public class UIFriendListItem : UI {
 				_bg.color				= _BGColorEnable;
 			}
 			
-			// Ranks 1 to 3 get a larger label; unranked rows get a smaller one.
+			// Ranks 1 to 3 get a larger label, the rest the base one; unranked rows get a smaller one.
 			if( _info.rank < 4 )
 				_labelRank.transform.localScale = _originalScoreSize * 1.5f;
+			else
+				_labelRank.transform.localScale = _originalScoreSize;
 		}
 		else
 		{
@@ -270,6 +272,8 @@ public class UIFriendListItem : UI {
 			
 			if( _info.rank < 4 )
 				_labelRank.transform.localScale = _originalScoreSize * 1.5f;
+			else
+				_labelRank.transform.localScale = _originalScoreSize;
 		}
 		else
 		{

@@ -279,9 +279,8 @@ public class UISelect : UI {
 
 		bool bCanUpgrade = false;
 		if(s.strikerInfo.isMaxLevel() == false) {
-			if(bIsDiamond) {
-				// Currency is chosen by the ship's base price, not by _upgradePrice as cbUpgrade
-				// does.
+			if(SaveData.isDiamond(_upgradePrice)) {
+				// Currency is chosen by _upgradePrice, as cbUpgrade does.
 				if(SaveData.gems >= SaveData.getDiamondPrice(_upgradePrice)) {
 					bCanUpgrade = true;
 				}

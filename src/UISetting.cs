@@ -94,7 +94,8 @@ public class UISetting : UI {
 
 	// facebook
 	public void OnBtnFacebookON() {
-		// Buttons flip at once, before the login result is known.
+		// Buttons flip at once, before the login result is known; MyFBManager flips them back if it
+		// fails.
 		_bntFaceboookON.isEnabled = false;
 		_bntFaceboookOFF.isEnabled = true;
 		MyFBManager.request_Login();

@@ -394,9 +394,8 @@ public class UIShop : UI
     }
 
     /// <summary>
-    /// On resume, rechecks the app last opened from the shop; checkAppBundleID is never cleared, so
-    /// each resume with it installed sends another request, which the server answers with "fail
-    /// already get".
+    /// On resume, rechecks the app last opened from the shop; once it is installed, its request goes
+    /// out and checkAppBundleID is cleared, so a later resume sends no other.
     /// </summary>
     void OnApplicationPause(bool bPause)
     {
@@ -405,6 +404,7 @@ public class UIShop : UI
             if (MyAndroidPlugin.isAppInstalled(checkAppBundleID))
             {
                 processBtnShopApp(checkAppBundleID);
+                checkAppBundleID = string.Empty;
             }
         }        
     }

@@ -16,9 +16,8 @@ public class UIStage : UI
 
     void Start()
     {
-        // Maps difficulty to a scroll fraction over four steps: 1 gives 0, 4 gives 1; five
-        // difficulties mean a value of 5 would give about 1.33, beyond the end.
-        float x = ((int)SaveData.getDifficulty() - 1) / 3.0f;
+        // Maps the five difficulties to a scroll fraction over four steps: EASY gives 0, HELL 1.
+        float x = (int)SaveData.getDifficulty() / 4.0f;
 
         _scroll.relativePositionOnReset = new Vector2( x,  0);
 

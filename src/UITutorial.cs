@@ -74,9 +74,9 @@ public class UITutorial : MonoBehaviour {
             gameObject.SetActive(false);
             isOpen = false;
 
-            // Closing always advances the saved tutorial by one, and the callback runs only after
-            // saving.
-            SaveData.tutorial++;
+            // Closing saves the given next tutorial, else advances it by one, and the callback
+            // runs only after saving.
+            SaveData.tutorial = nextTutorialIndex < 0 ? SaveData.tutorial + 1 : nextTutorialIndex;
             SaveData.save();
 
             if (_cbClose != null)

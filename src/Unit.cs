@@ -262,15 +262,15 @@ public class Unit {
 	}
 	
 	public void effectDamageBonus( int bonus ) {
-		// Example: 2200 becomes 11, so one 8-mark and one 1-mark; values under 200 still show one
-		// mark.
+		// Example: 2200 becomes 11, so one 8-mark and three 1-marks; values under 200 still show
+		// one mark.
 		bonus /= 200;
 		if(bonus<1)
 			bonus=1;
 		int _64 = bonus / 64;
-		// The three counts come from different divisors and are not a strict place-value split.
-		int _8 = (bonus % 100) / 8;
-		int _1 = bonus % 10;
+		// The three counts are a place-value split in base 8, so the marks add up to the bonus.
+		int _8 = (bonus % 64) / 8;
+		int _1 = bonus % 8;
 		if (unit2D != null) {
 			Vector3 vPos = unit2D.vPos;
 			vPos.z = -900;

@@ -482,6 +482,7 @@ public class ExplodeLight : MonoBehaviour
         sc.count = 15;
         sc.scale = scale;
         sc.color = color;
+        sc.Start();	// a light from the pool gets no second Start
         lightGo.active = true;
     }
 

@@ -50,7 +50,7 @@ public class Unit3D : MonoBehaviour
             instantiateUnit(unitProto,unit);
             return;
 		}
-		catch (System.Exception)
+		catch (KeyNotFoundException)
 		{
 		}
 

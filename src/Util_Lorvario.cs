@@ -23,7 +23,7 @@ public class ResourceManager
     }
     public static Object Load(string path, System.Type type = null)
     {
-        return Resources.Load(path, type);
+        return type == null ? Resources.Load(path) : Resources.Load(path, type);
     }
 
     public static GameObject Instantiate(string path, bool fromBundle, System.Type type = null)

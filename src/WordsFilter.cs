@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 
 public class WordsFilter {
 
@@ -52,9 +53,9 @@ public class WordsFilter {
 			LoadFilter();
 		}
 		for( int i=0; i<filterList.Length; ++i ) {
-			// The input is not lowered here, so matching is case-sensitive.
-			if( texts.Contains( filterList[i] ) ){
-				texts = texts.Replace( filterList[i], replace );
+			// Matching ignores case, as hasBadword's does.
+			if( texts.ToLower().Contains( filterList[i] ) ){
+				texts = Regex.Replace( texts, Regex.Escape( filterList[i] ), replace.Replace( "$", "$$" ), RegexOptions.IgnoreCase );
 			}
 		}
 		

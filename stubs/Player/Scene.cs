@@ -300,12 +300,6 @@ public static class Scene
 			// The fps overlay shows from the start; its console writes into a label.
 			fps.gameObject.SetActive(true);
 			fps.textList.textLabel = fps.textList.gameObject.AddComponent<UILabel>();
-		} else if(c is UISocial so) {
-			// Only the player's own rows show the high score; the list rows' templates have no such label.
-			foreach(UIFriendListItem row in new[] { so._listItem, so._listItemAll }) {
-				UnityEngine.Object.Destroy(row._labelHScore.gameObject);
-				row._labelHScore = null;
-			}
 		} else if(c is UIShop shop) {
 			for(int i = 0; i < apps.Length; i++) {
 				UIAppListItem item = shop.btnApp[i];

@@ -129,12 +129,35 @@ public class CampaignTests
 		Assert.Equal(1500, SaveData.money);
 		Assert.Equal(2, SaveData.stageHighScores[16]);
 
+		SaveData.playCnt = 5;	// the rate prompt's count, which only endless runs raise, asks nothing here
 		UIManager.s.uiWin.gameObject.SendMessage("OnBtnNext");
 		Assert.IsType<ScreenSelect>(GameManager.s.nowScreen);
 		Assert.Equal(17, SaveData.cur_stage);
 		GameManager.s.setScreen(new ScreenBriefing(0f));
 		UIManager.s.uiWin.gameObject.SendMessage("OnBtnQuit");
 		Assert.IsType<ScreenStage>(GameManager.s.nowScreen);
+	}
+
+	[Fact]
+	public void AStoppedSpriteEffectPlaysWhenAskedAndAPooledLightTakesItsNewRangeAndColour()
+	{
+		Play.BootPastTutorial();
+		GameObject go = new GameObject("fx");
+		go.SetActive(false);
+		Fx_Sprite fx = go.AddComponent<Fx_Sprite>();
+		fx._bAutoStart = false;
+		fx.PlayEffect();
+		Play.Frames(1);
+		Assert.True(fx.isPlaying());
+		Assert.True(go.activeSelf);
+
+		ExplodeLight.lightPool.Clear();
+		ExplodeLight.newExplode(Vector3.zero, 5, Color.red);
+		Play.Frames(20);	// 15 steps, then back to the pool
+		Light light = ExplodeLight.lightPool.Single().GetComponent<Light>();
+		ExplodeLight.newExplode(Vector3.zero, 9, Color.yellow);
+		Assert.Equal(9f, light.range);
+		Assert.Equal(Color.yellow, light.color);
 	}
 
 	/// <summary>The Player's tap on the tutorial's highlighted button, which closes the step.</summary>

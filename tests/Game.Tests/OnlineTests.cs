@@ -203,11 +203,12 @@ public class OnlineTests : IDisposable
 	public void AnInstalledPartnerAppPaysOnceAnAccount()
 	{
 		Assert.Equal(1000, InstallPartnerApp(null));
-		Assert.Equal(string.Format(Strings.s.reward_is_given, Strings.s.icon_gold + "1,000"), Said);
+		string paid = string.Format(Strings.s.reward_is_given, Strings.s.icon_gold + "1,000");
+		Assert.Equal(paid, Said);
 		Assert.True(UIManager.s.uiShop.btnApp[0].isPurchased());
 		UIManager.s.uiShop.SendMessage("OnApplicationPause", false);
 		Play.Frames(2);
-		Assert.Equal(Strings.s.purchased_already, Said);
+		Assert.Equal(paid, Said);	// the next resume asks no more
 		Environment.SetEnvironmentVariable("GAME_INSTALLED_APPS", null);
 		MyFBManager.request_Logout();
 		Assert.Equal(1000, InstallPartnerApp("{\"id\": \"100000000000009\", \"name\": \"Other\"}"));
