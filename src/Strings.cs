@@ -123,18 +123,18 @@ public class Strings {
 
 	public static void loadJson( string countryCode )
 	{
-		StringsData g = null;
+		StringsData data = null;
 		if(Application.isPlaying)
 		{
 			string path = "local/lang/" + countryCode + ".json"; 
-			g = LoadJsonObject<StringsData>( path );
+			data = LoadJsonObject<StringsData>( path );
 		}
 		else
 		{
-			g = LoadJsonObjectFromFile<StringsData>( @"Assets/Resources_bundle/pani_data/Resources/local/lang", countryCode + ".json.txt");
+			data = LoadJsonObjectFromFile<StringsData>( @"Assets/Resources_bundle/pani_data/Resources/local/lang", countryCode + ".json.txt");
 		}
 
-		s = g;
+		s = data;
 		if( s == null )
 		{
 			s = new StringsData();
@@ -143,8 +143,8 @@ public class Strings {
 
 	public static void loadTxt( string countryCode )
 	{
-		StringsData g = new StringsData();
-		Type t = g.GetType();
+		StringsData data = new StringsData();
+		Type type = data.GetType();
 
 		string text;
 
@@ -153,16 +153,16 @@ public class Strings {
 		{
 			string path = "local/lang/" + countryCode; 
 			TextAsset textAsset = (TextAsset) ResourceManager.Load( path , typeof(TextAsset));
-			StringReader sr1 = new StringReader( textAsset.text);
-			text = sr1.ReadToEnd();
+			StringReader reader = new StringReader( textAsset.text);
+			text = reader.ReadToEnd();
 			Resources.UnloadAsset( textAsset );
 		}
 		else
 		{
 			byte[] bytes = MyFile.ReadAllbytes(@"Assets/Resources/local/lang", countryCode + ".txt");
-			StreamReader sr1 = new StreamReader( new MemoryStream(bytes) ,Encoding.UTF8);
-			text = sr1.ReadToEnd();
-			sr1.Close();
+			StreamReader reader = new StreamReader( new MemoryStream(bytes) ,Encoding.UTF8);
+			text = reader.ReadToEnd();
+			reader.Close();
 			bytes = null;
 		}
 
@@ -170,30 +170,30 @@ public class Strings {
 		dicText.Clear();
 
 		//parse
-		string[] arr = text.Split('\t');
+		string[] tokens = text.Split('\t');
 		text = null;
 
-		for( int i=0; i<arr.Length; ++i )
+		for( int i=0; i<tokens.Length; ++i )
 		{
-			if( i >= arr.Length-1 )
+			if( i >= tokens.Length-1 )
 			{
 				break;
 			}
-			string name = arr[i];
+			string name = tokens[i];
 			// Moves i past the value so the loop step lands on the next name.
-			string value = arr[ i = i+1 ];
+			string value = tokens[ i = i+1 ];
 			// A repeated name makes Dictionary.Add throw.
 			dicText.Add( name, value );
 
-			FieldInfo field = t.GetField(name);
+			FieldInfo field = type.GetField(name);
 			if( field != null )
 			{
-				field.SetValue( g, value);
+				field.SetValue( data, value);
 			}
 
 		}
 
-		s = g;
+		s = data;
 		if( s == null )
 		{
 			s = new StringsData();
