@@ -12,13 +12,13 @@ public class WordsFilter {
 		List <string> list = new List<string>();
 
 		TextAsset textAsset = (TextAsset) ResourceManager.Load( "local/lang/filter"  , typeof(TextAsset));
-		StringReader sr1 = new StringReader( textAsset.text);
-		string strLine = sr1.ReadLine ();
+		StringReader reader = new StringReader( textAsset.text);
+		string strLine = reader.ReadLine ();
 		// Reading stops at the first empty line, so later entries are ignored.
 		while( !string.IsNullOrEmpty(strLine) )
 		{
 			list.Add( strLine.Trim() );
-			strLine = sr1.ReadLine ();
+			strLine = reader.ReadLine ();
 		}
 		
 		filterList = list.ToArray();
