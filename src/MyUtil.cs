@@ -3,17 +3,16 @@ using System.IO;
 using System.Text;
 
 public class MyUtil {
-    public static void assert(bool flag) {
-        if (!flag)
+    public static void assert(bool condition) {
+        if (!condition)
         {
             Debug.Break();
         }
     }
 
     public static StreamReader getReader(string url) {
-        TextAsset t = (TextAsset)Resources.Load(url);
+        TextAsset textAsset = (TextAsset)Resources.Load(url);
 
-        StreamReader sr = new StreamReader(new MemoryStream(t.bytes),System.Text.Encoding.UTF8);
-        return sr;
+        return new StreamReader(new MemoryStream(textAsset.bytes),System.Text.Encoding.UTF8);
     }
 }
