@@ -18,11 +18,11 @@ public class ResourceUtil {
         return (GameObject)Resources.Load(path);
     }
 
-    public static string getGameObjectPath(GameObject obj) {
-        string path = "/" +obj.name;
-        while( obj.transform.parent!=null ) {
-            obj = obj.transform.parent.gameObject;
-            path = "/" + obj.name+path;
+    public static string getGameObjectPath(GameObject go) {
+        string path = "/" +go.name;
+        while( go.transform.parent!=null ) {
+            go = go.transform.parent.gameObject;
+            path = "/" + go.name+path;
         }
         return path;
     }
