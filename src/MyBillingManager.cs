@@ -61,9 +61,9 @@ public class MyBillingManager : MonoBehaviour {
 					ids.Add(products[i].NaverSKU);
 				}
 			}
-			string[] ids2 = ids.ToArray();
-			NIAPSample.s.requestProductInfos(cbLoadStore, ids2);
-			NIAPSample.s.requestProductLicenses(cbLoadStore, ids2);
+			string[] productCodes = ids.ToArray();
+			NIAPSample.s.requestProductInfos(cbLoadStore, productCodes);
+			NIAPSample.s.requestProductLicenses(cbLoadStore, productCodes);
 		}
 		else {
 			Singletone<AndroidInAppPurchaseManager>.instance.loadStore(base64EncodedPublicKey1+base64EncodedPublicKey2+base64EncodedPublicKey3);	
