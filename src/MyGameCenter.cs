@@ -150,8 +150,7 @@ public class MyGameCenter : MonoBehaviour
 	public void ReportProgress(string achievementId)
 	{
 		UnityEngine.Debug.LogError(achievementId);
-		double val = 100.0f;
-		UnityEngine.Social.ReportProgress(achievementId, val, HandleProgressReported);
+		UnityEngine.Social.ReportProgress(achievementId, 100.0, HandleProgressReported);
 	}
 	
 	void HandleProgressReported(bool success)
