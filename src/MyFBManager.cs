@@ -33,11 +33,11 @@ public class MyFBManager : MonoBehaviour
     /// Linear scan over friends. Returns the first match, or null when no friend has this
     /// account_id.
     /// </summary>
-    public static UserInfo findUserInfoByAccountID(string accout_id)
+    public static UserInfo findUserInfoByAccountID(string account_id)
     {
         foreach (UserInfo ui in _infoFriends.Values)
         {
-            if (ui.account_id == accout_id)
+            if (ui.account_id == account_id)
             {
                 return ui;
             }
