@@ -14,8 +14,6 @@ public class MyGPGManager : MonoBehaviour
     /// It is cleared after it runs, so it runs at most once.
     /// </summary>
     public System.Action cbLogin;
-    static UIMsgBox.CB_Close cc;
-    static System.Action cd;
 
     public bool isLoggedIn { get { return (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED); } }
     public string ID { get { return (isLoggedIn == true) ? Singletone<GooglePlayManager>.instance.player.playerId : string.Empty; } }

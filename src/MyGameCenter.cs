@@ -18,8 +18,6 @@ public class MyGameCenter : MonoBehaviour
 	}
 	
 	public static MyGameCenter s;
-	private static System.Action cg;
-	private static System.Action ci;
 	
     void Awake ()
     {
