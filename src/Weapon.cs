@@ -35,55 +35,55 @@ public class Weapon
 		this.parentID = parentID;
 		this.ID = ID;
 		this.isAlly = isAlly;
-		string text = string.Empty;
-		string text2 = string.Empty;
-		string text3 = string.Empty;
+		string line = string.Empty;
+		string key = string.Empty;
+		string value = string.Empty;
 		while (st.hasMoreTokens())
 		{
-			text = st.nextToken();
-			if (text.Equals("}"))
+			line = st.nextToken();
+			if (line.Equals("}"))
 			{
 				break;
 			}
 			// Tokens without a colon are skipped, so blank lines and stray words are ignored.
-			int num = text.IndexOf(":");
-			if (num == -1)
+			int colon = line.IndexOf(":");
+			if (colon == -1)
 			{
 				continue;
 			}
-			text2 = text.Substring(0, num);
-			text3 = text.Substring(num + 1);
-			if (text2.Equals("type"))
+			key = line.Substring(0, colon);
+			value = line.Substring(colon + 1);
+			if (key.Equals("type"))
 			{
-				this.type = Convert.ToInt32(text3);
+				this.type = Convert.ToInt32(value);
 			}
-			else if (text2.Equals("firedelay"))
+			else if (key.Equals("firedelay"))
 			{
 				if (isAlly)
 				{
-					this.firedelay = Convert.ToInt32(text3);
+					this.firedelay = Convert.ToInt32(value);
 				}
 				else
 				{
 					// Non-ally delays and gaps are divided by SaveData.speedUPFactor and
 					// truncated; with a factor of 1.5, a firedelay of 10 becomes 6.
-					this.firedelay = (int)(Convert.ToInt32(text3) / SaveData.speedUPFactor);
+					this.firedelay = (int)(Convert.ToInt32(value) / SaveData.speedUPFactor);
 				}
 			}
-			else if (text2.Equals("firegap"))
+			else if (key.Equals("firegap"))
 			{
 				if (isAlly)
 				{
-					this.firegap = Convert.ToInt32(text3);
+					this.firegap = Convert.ToInt32(value);
 				}
 				else
 				{
-					this.firegap = (int)(Convert.ToInt32(text3) / SaveData.speedUPFactor);
+					this.firegap = (int)(Convert.ToInt32(value) / SaveData.speedUPFactor);
 				}
 			}
-			else if (text2.Equals("minlength"))
+			else if (key.Equals("minlength"))
 			{
-				this.minlength = Convert.ToInt32(text3);
+				this.minlength = Convert.ToInt32(value);
 				// minlength is clamped to at least 1 so a burst always fires one shot.
 				if (this.minlength < 1)
 				{
@@ -91,11 +91,11 @@ public class Weapon
 				}
 				this.minlength2 = this.minlength;
 			}
-			else if (text2.Equals("spreadgap"))
+			else if (key.Equals("spreadgap"))
 			{
-				this.spreadGap = Convert.ToInt32(text3);
+				this.spreadGap = Convert.ToInt32(value);
 			}
-			else if (text2.Equals("bullet"))
+			else if (key.Equals("bullet"))
 			{
 				// The bullet reads its own tokens from the same tokenizer, so it must come after
 				// the other keys of this block.
