@@ -37,34 +37,34 @@ public class Bullet : Unit {
 		}
 
 		// set setting
-		string tmp1 = string.Empty;
-		string tmp2 = string.Empty;
-		string tmp3 = string.Empty;
+		string line = string.Empty;
+		string key = string.Empty;
+		string value = string.Empty;
 		while (st.hasMoreTokens()) {
-			tmp1 = st.nextToken();
-			if (tmp1.Equals("}")) break;
-			int idx = tmp1.IndexOf(":");
-			if (idx != -1) {
-				tmp2 = tmp1.Substring(0, idx);
-				tmp3 = tmp1.Substring(idx + 1);
+			line = st.nextToken();
+			if (line.Equals("}")) break;
+			int colon = line.IndexOf(":");
+			if (colon != -1) {
+				key = line.Substring(0, colon);
+				value = line.Substring(colon + 1);
 			} else {
 				continue;
 			}
-			if (tmp2.Equals("exptime")) {
-				expTime = Convert.ToInt32(tmp3);
-			} else if (tmp2.Equals("type")) {
-				type = Convert.ToInt32(tmp3);
-			} else if (tmp2.Equals("movetype")) {
-				movetype = Convert.ToInt32(tmp3);
-			} else if (tmp2.Equals("power")) {
+			if (key.Equals("exptime")) {
+				expTime = Convert.ToInt32(value);
+			} else if (key.Equals("type")) {
+				type = Convert.ToInt32(value);
+			} else if (key.Equals("movetype")) {
+				movetype = Convert.ToInt32(value);
+			} else if (key.Equals("power")) {
 				// Every bullet power gets a 5% boost: 10 becomes 10.5.
-				power = (float)Convert.ToDouble(tmp3) * 1.05f;
-			} else if (tmp2.Equals("trail")) {
-				trail = Convert.ToInt32(tmp3);
-			} else if (tmp2.Equals("life")) {
-				lifeTime = Convert.ToInt32(tmp3);
+				power = (float)Convert.ToDouble(value) * 1.05f;
+			} else if (key.Equals("trail")) {
+				trail = Convert.ToInt32(value);
+			} else if (key.Equals("life")) {
+				lifeTime = Convert.ToInt32(value);
 			} else {
-				parseCommonUnitSetting(tmp2, tmp3);
+				parseCommonUnitSetting(key, value);
 			}
 		}
 		
