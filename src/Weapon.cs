@@ -138,11 +138,11 @@ public class Weapon
 			{
 				// Type 0 aims straight ahead, up for allies and down for enemies, jittered across
 				// spreadGap; spreadGap 20 gives an x offset in about [-10, 10).
-				point = new Point(X - this.spreadGap / 2 + (int)(MathUtil.random() * (float)this.spreadGap), Y - 50);
+				point = new Point(X - this.spreadGap / 2 + (int)(MathUtil.random() * this.spreadGap), Y - 50);
 			}
 			else
 			{
-				point = new Point(X - this.spreadGap / 2 + (int)(MathUtil.random() * (float)this.spreadGap), Y + 50);
+				point = new Point(X - this.spreadGap / 2 + (int)(MathUtil.random() * this.spreadGap), Y + 50);
 			}
 			break;
 		case 1:
@@ -152,16 +152,16 @@ public class Weapon
 				// when there is no enemy.
 				if (GameManager.s.enemy != null)
 				{
-					point = new Point(GameManager.s.enemy.pt.X - this.spreadGap / 2 + (int)(MathUtil.random() * (float)this.spreadGap), GameManager.s.enemy.pt.Y);
+					point = new Point(GameManager.s.enemy.pt.X - this.spreadGap / 2 + (int)(MathUtil.random() * this.spreadGap), GameManager.s.enemy.pt.Y);
 				}
 				else
 				{
-					point = new Point(X - this.spreadGap / 2 + (int)(MathUtil.random() * (float)this.spreadGap), Y - 50);
+					point = new Point(X - this.spreadGap / 2 + (int)(MathUtil.random() * this.spreadGap), Y - 50);
 				}
 			}
 			else
 			{
-				point = new Point(GameManager.s.striker.pt.X - this.spreadGap / 2 + (int)(MathUtil.random() * (float)this.spreadGap), GameManager.s.striker.pt.Y);
+				point = new Point(GameManager.s.striker.pt.X - this.spreadGap / 2 + (int)(MathUtil.random() * this.spreadGap), GameManager.s.striker.pt.Y);
 			}
 			break;
 		case 2:
@@ -175,7 +175,7 @@ public class Weapon
 				}
 				else
 				{
-					point = new Point(X - this.spreadGap / 2 + (int)(MathUtil.random() * (float)this.spreadGap), Y - 50);
+					point = new Point(X - this.spreadGap / 2 + (int)(MathUtil.random() * this.spreadGap), Y - 50);
 				}
 			}
 			else
