@@ -129,20 +129,20 @@ public class FxKillMark : MonoBehaviour {
 		}
 		else
 		{
-			GameObject j = null;
+			GameObject go = null;
 			switch( type )
 			{
 			case 0:
-				j =  (GameObject)UnityEngine.Object.Instantiate(MyGlobal.s.fx_killmark0) ;
+				go =  (GameObject)UnityEngine.Object.Instantiate(MyGlobal.s.fx_killmark0) ;
 				break;
 			case 1:
-				j =  (GameObject)UnityEngine.Object.Instantiate(MyGlobal.s.fx_killmark1) ;
+				go =  (GameObject)UnityEngine.Object.Instantiate(MyGlobal.s.fx_killmark1) ;
 				break;
 			case 2:
-				j =  (GameObject)UnityEngine.Object.Instantiate(MyGlobal.s.fx_killmark2) ;
+				go =  (GameObject)UnityEngine.Object.Instantiate(MyGlobal.s.fx_killmark2) ;
 				break;
 			}
-			fx = j.GetComponent<FxKillMark>();
+			fx = go.GetComponent<FxKillMark>();
 		}
 
 		fx.init(pos, number, size, life, speed, randRange, val, clr, type);
@@ -183,8 +183,8 @@ public class FxKillMark : MonoBehaviour {
 			{
 				Vector3 p2 = GameManager.s.striker.unit2D.transform.position;
 				p2.z = 0;
-				float g = (p2-transform.position).magnitude;		
-				if( g < eatingRange )
+				float dist = (p2-transform.position).magnitude;		
+				if( dist < eatingRange )
 				{
 					startEat();
 					return;
@@ -198,9 +198,9 @@ public class FxKillMark : MonoBehaviour {
 				// units on x and stays locked.
 				if( bMagnet == false && SaveData.magnetic_plus  )
 				{
-					float gasX = Mathf.Abs( p2.x - transform.position.x );
+					float distX = Mathf.Abs( p2.x - transform.position.x );
 					
-					if( gasX < 160 )
+					if( distX < 160 )
 					{
 						bMagnet = true;
 					}

@@ -69,8 +69,8 @@ public class FxNumber : MonoBehaviour {
 		}
 		else
 		{
-			GameObject j = (GameObject)UnityEngine.Object.Instantiate(MyGlobal.s.fx_number) ;
-			fx = j.GetComponent<FxNumber>();
+			GameObject go = (GameObject)UnityEngine.Object.Instantiate(MyGlobal.s.fx_number) ;
+			fx = go.GetComponent<FxNumber>();
 		}
 		
 		fx.init(pos, number, size, life, speed, randRange, clr);
