@@ -7,13 +7,13 @@ public class JStack<T> : Vector<T> {
         return item;
     }
     public T pop() {
-        T obj;
+        T top;
         int len = size();
 
-        obj = peek();
+        top = peek();
         removeElementAt(len - 1);
 
-        return obj;
+        return top;
     }
 
     public T peek() {
