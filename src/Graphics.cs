@@ -18,7 +18,7 @@ public class Graphics {
         return this;
     }
 
-    public void drawImage(Image g, int x, int y, object obj) {
+    public void drawImage(Image img, int x, int y, object observer) {
         
     }
 
