@@ -3,28 +3,28 @@ using System.Collections.Generic;
 
 public class StringTokenizer
 {
-	List<string> tokensizedStrs = new List<string>();
+	List<string> tokens = new List<string>();
 	int index = 0;
 
 	/// <summary>
-	/// Every character of token is a separator; tokens that are empty or whitespace-only are
+	/// Every character of delim is a separator; tokens that are empty or whitespace-only are
 	/// dropped.
 	/// </summary>
-	public StringTokenizer(string target, string token)
+	public StringTokenizer(string target, string delim)
 	{
-		string[] re = target.Split(token.ToCharArray());
-		foreach (string str in re)
+		string[] parts = target.Split(delim.ToCharArray());
+		foreach (string str in parts)
 		{
 			if (str.Trim().Length > 0)
 			{
-				tokensizedStrs.Add(str);				
+				tokens.Add(str);				
 			}
 		}
 	}
 
 	public bool hasMoreTokens()
 	{
-		return index < tokensizedStrs.Count;
+		return index < tokens.Count;
 	}
 
 	/// <summary>
@@ -32,6 +32,6 @@ public class StringTokenizer
 	/// </summary>
 	public string nextToken()
 	{
-		return tokensizedStrs[index++];
+		return tokens[index++];
 	}
 }
