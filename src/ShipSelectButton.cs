@@ -54,10 +54,10 @@ public class ShipSelectButton : MonoBehaviour
 				// Remaining time is capped at 600 s (10:00), and the stored end time is pulled in
 				// to match.
 				_remainTimeSec = (int)(info.chargeEndTimeSec - current);
-				if( _remainTimeSec > 600 )
+				if( _remainTimeSec > StrikerInfo.CHARGE_TIME_SEC )
 				{
-					info.chargeEndTimeSec = current + 600;
-					_remainTimeSec = 600;
+					info.chargeEndTimeSec = current + StrikerInfo.CHARGE_TIME_SEC;
+					_remainTimeSec = StrikerInfo.CHARGE_TIME_SEC;
 				}				
 				
 				_labelTime.text = string.Format("{0:00}:{1:00}", _remainTimeSec/60, _remainTimeSec%60);
