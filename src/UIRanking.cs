@@ -14,7 +14,7 @@ public class UIRanking : UI
 
 	public UISocial _uiSocial;
 
-	public UnityEngine.Material[] _matShip = new UnityEngine.Material[6];
+	public UnityEngine.Material[] _matShip = new UnityEngine.Material[SaveData.STRIKER_COUNT];
 
 	public string strMonth = string.Empty;
 
