@@ -12,7 +12,7 @@ public class UIRestore : UI {
 	/// </summary>
 	private void OnBtnRestore() {
 		MyGPGManager.s.requestLogin(delegate() {
-			UIMsgBox.show(Strings.s.restore_state_warning, 6, delegate(UIMsgBox.BTN btn) {
+			UIMsgBox.show(Strings.s.restore_state_warning, UIMsgBox.TYPE.OK_CANCEL, delegate(UIMsgBox.BTN btn) {
 				if (btn == UIMsgBox.BTN.OK) {
 					MyCloudManager.s.load(delegate(bool success, byte[] data) {
 						// A failed, missing or empty cloud payload leaves the local save
@@ -24,7 +24,7 @@ public class UIRestore : UI {
 							// The payload is written to local storage first and only read back
 							// into memory once the player dismisses the box.
 							SaveData.saveBytes(data);
-							UIMsgBox.show(Strings.s.state_restored, 2, delegate(UIMsgBox.BTN btn2) { SaveData.load(); });
+							UIMsgBox.show(Strings.s.state_restored, UIMsgBox.TYPE.OK, delegate(UIMsgBox.BTN btn2) { SaveData.load(); });
 						}
 					});
 				}
