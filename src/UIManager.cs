@@ -49,14 +49,14 @@ public class UIManager : MonoBehaviour
 			// dialog, and clicks it.
 			GameObject[] btnCloses = GameObject.FindGameObjectsWithTag("Button close");
 			UIButtonMessage btnClose = null;
-			foreach(GameObject split in btnCloses) {
-				UIButtonMessage temp = split.GetComponent<UIButtonMessage>();
-				if(temp != null) {
+			foreach(GameObject go in btnCloses) {
+				UIButtonMessage button = go.GetComponent<UIButtonMessage>();
+				if(button != null) {
 					if(btnClose == null) {
-						btnClose = temp;
+						btnClose = button;
 					} else {
-						if(temp.transform.position.z < btnClose.transform.position.z) {
-							btnClose = temp;
+						if(button.transform.position.z < btnClose.transform.position.z) {
+							btnClose = button;
 						}
 					}
 				}
