@@ -189,7 +189,7 @@ public class UIMsgBox : UI
 	
 	void delayOpen()
 	{
-		UITexture use = s.photo;
+		UITexture facePhoto = s.photo;
 		s.open();
 		// Both OK and CANCEL give the confirm layout with two buttons.
 		if((s._btnType & (int)BTN.OK) != 0 && (s._btnType & (int)BTN.CANCEL) != 0) {
@@ -213,7 +213,7 @@ public class UIMsgBox : UI
 
 			// An OK box with no callback becomes a toast that closes itself after 60 fixed steps.
 			if(s._cb == null) {
-				use = s.photoTmp;
+				facePhoto = s.photoTmp;
 				s.window.SetActive(false);
 				s.windowTmp.SetActive(true);
 
@@ -268,19 +268,19 @@ public class UIMsgBox : UI
 		switch(_face) {
 		case 0:
 			// Face 0 picks the smile picture for values above 100 and the normal one otherwise.
-			use.mainTexture = UnityEngine.Random.Range(0,200)>100 ? s.operator_smile : s.operator_normal;
+			facePhoto.mainTexture = UnityEngine.Random.Range(0,200)>100 ? s.operator_smile : s.operator_normal;
 			break;
 		case 1:
-			use.mainTexture = s.operator_normal;
+			facePhoto.mainTexture = s.operator_normal;
 			break;
 		case 2:
-			use.mainTexture = s.operator_caution;
+			facePhoto.mainTexture = s.operator_caution;
 			break;
 		case 3:
-			use.mainTexture = s.operator_smile;
+			facePhoto.mainTexture = s.operator_smile;
 			break;
 		case 4:
-			use.mainTexture = s.invite_reward;
+			facePhoto.mainTexture = s.invite_reward;
 			break;
 		}
 	}
