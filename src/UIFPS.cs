@@ -76,17 +76,17 @@ public class UIFPS : UI {
 	{
 		if(textList != null)
 		{
-			string text = _Input.text;
+			string entered = _Input.text;
 			
-			if (string.IsNullOrEmpty(text))
+			if (string.IsNullOrEmpty(entered))
 			{
 			}
 			else
 			{
 				_Input.text = string.Empty;
 				
-				if (!Command(text))
-					textList.Add(text);
+				if (!Command(entered))
+					textList.Add(entered);
 			}
 		}
 	}
@@ -102,12 +102,12 @@ public class UIFPS : UI {
 		string parameter1	= null;
 
 		// Splits on single spaces, so a double space gives an empty parameter.
-		string[] commands	= command.Split(' ');
-		if( commands.Length > 1 )
-			parameter0	= commands[1];
+		string[] words	= command.Split(' ');
+		if( words.Length > 1 )
+			parameter0	= words[1];
 
-		if( commands.Length > 2 )
-			parameter1	= commands[2];
+		if( words.Length > 2 )
+			parameter1	= words[2];
 		
 
 		if( command.StartsWith( "/?" ) )	textList.Add(_txtHelp);
