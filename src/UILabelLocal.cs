@@ -19,11 +19,11 @@ public class UILabelLocal : MonoBehaviour {
 	public void updateUILabelLocal() {
 		// The GameObject name is the text key.
 		string textID = gameObject.name;
-		string text = Strings.getByName( textID );
+		string localized = Strings.getByName( textID );
 		if( label == null ) {
 			label = GetComponent<UILabel> ();
 		}
-		label.text = text==null ? "no textID" : text;
+		label.text = localized==null ? "no textID" : localized;
 	}
 	
 	public void setTextID(string textID)
