@@ -86,11 +86,11 @@ public class UITutorial : MonoBehaviour {
 
     }
 
-    public bool isAvailableObject(GameObject obj)
+    public bool isAvailableObject(GameObject go)
     {
         // This is the input filter. While closed every object passes; while open only the object
         // given to open passes, and nothing passes if that was null.
-        return isOpen == false || _exceptObj == obj;
+        return isOpen == false || _exceptObj == go;
     }
 
 }
