@@ -39,9 +39,7 @@ public class UIBriefing : UI
 		{
 			Sounds.s.playEffect(Sounds.s.WIN);
 
-			int score = (int)UIGame.s._score;
-
-			scoreToReport = score;
+			scoreToReport = (int)UIGame.s._score;
 			if( scoreToReport < 0 )
 				scoreToReport = 0;
 
@@ -230,8 +228,8 @@ public class UIBriefing : UI
 		UIManager.s.uiBackground.SetActive(false);
 	}
 
-	public void setStory( string stroy )
+	public void setStory( string story )
 	{
-		_textArea.text = stroy;
+		_textArea.text = story;
 	}
 }
