@@ -658,10 +658,10 @@ public class ScreenGame : IScreen
 	{
 		switch (e.getKeyCode())
 		{
-		case 25:
+		case Key.KEY_UP:
 			// Event ID 10 is treated as key release and any other ID as press. Only the bomb
 			// reacts to ID 11.
-			if (e.getID() == 10)
+			if (e.getID() == Key.RELEASED)
 			{
 				this.toUp = false;
 			}
@@ -670,8 +670,8 @@ public class ScreenGame : IScreen
 				this.toUp = true;
 			}
 			break;
-		case 26:
-			if (e.getID() == 10)
+		case Key.KEY_DOWN:
+			if (e.getID() == Key.RELEASED)
 			{
 				this.toDown = false;
 			}
@@ -680,8 +680,8 @@ public class ScreenGame : IScreen
 				this.toDown = true;
 			}
 			break;
-		case 27:
-			if (e.getID() == 10)
+		case Key.KEY_LEFT:
+			if (e.getID() == Key.RELEASED)
 			{
 				this.toLeft = false;
 			}
@@ -690,8 +690,8 @@ public class ScreenGame : IScreen
 				this.toLeft = true;
 			}
 			break;
-		case 28:
-			if (e.getID() == 10)
+		case Key.KEY_RIGHT:
+			if (e.getID() == Key.RELEASED)
 			{
 				this.toRight = false;
 			}
@@ -703,8 +703,8 @@ public class ScreenGame : IScreen
 		default:
 			switch (e.getKeyCode())
 			{
-			case 1:
-				if (e.getID() == 10)
+			case (int)Key.KeyCode.GAME_A:
+				if (e.getID() == Key.RELEASED)
 				{
 					this.zPressed = false;
 				}
@@ -713,8 +713,8 @@ public class ScreenGame : IScreen
 					this.zPressed = true;
 				}
 				break;
-			case 2:
-				if (e.getID() == 11)
+			case (int)Key.KeyCode.GAME_B:
+				if (e.getID() == Key.PRESSED)
 				{
 					if (MyGlobal.isCheatMode)
 					{
