@@ -85,8 +85,7 @@ public class ScreenGame : IScreen
 		// Each difficulty step multiplies enemy speed by 1.11 from a base of 0.9, for example hard
 		// is 0.9 × 1.2321 ≈ 1.109.
 		double factor = 1.11;
-		MyGlobal.DIFFICULTY difficulty = SaveData.getDifficulty();
-		switch (difficulty)
+		switch (SaveData.getDifficulty())
 		{
 		case MyGlobal.DIFFICULTY.EASY:
 			SaveData.speedUPFactor = 0.9;
@@ -370,13 +369,12 @@ public class ScreenGame : IScreen
 			// The target is the nearest on-screen unit in enemyVector or enemyxVector. It stays
 			// null when none is on screen or all are over 10000 away.
 			float nearest = 10000f;
-			float dist = 0f;
 			for (int j = 0; j < GameManager.s.enemyVector.size(); j++)
 			{
 				unit = GameManager.s.enemyVector.elementAt(j);
 				if (!unit.isOutScreen())
 				{
-					dist = (float)Math.Sqrt(Math.Pow((double)((float)unit.X - GameManager.s.striker.X), 2.0) + Math.Pow((double)((float)unit.Y - GameManager.s.striker.Y), 2.0));
+					float dist = (float)Math.Sqrt(Math.Pow(unit.X - GameManager.s.striker.X, 2.0) + Math.Pow(unit.Y - GameManager.s.striker.Y, 2.0));
 					if (dist < nearest)
 					{
 						GameManager.s.enemy = unit;
@@ -389,7 +387,7 @@ public class ScreenGame : IScreen
 				unit = GameManager.s.enemyxVector.elementAt(k);
 				if (!unit.isOutScreen())
 				{
-					dist = (float)Math.Sqrt(Math.Pow((double)((float)unit.X - GameManager.s.striker.X), 2.0) + Math.Pow((double)((float)unit.Y - GameManager.s.striker.Y), 2.0));
+					float dist = (float)Math.Sqrt(Math.Pow(unit.X - GameManager.s.striker.X, 2.0) + Math.Pow(unit.Y - GameManager.s.striker.Y, 2.0));
 					if (dist < nearest)
 					{
 						GameManager.s.enemy = unit;
@@ -731,7 +729,7 @@ public class ScreenGame : IScreen
 		}
 	}
 
-	private void stageLoading(string u)
+	private void stageLoading(string path)
 	{
 		Unit2D.garbageCollectUnits();
 		// garbageCollectUnits runs first on every call, but the script is read and parsed at most
@@ -742,7 +740,7 @@ public class ScreenGame : IScreen
 		}
 		this.bStageLoaded = true;
 		StringBuffer stringBuffer = new StringBuffer();
-		StreamReader reader = MyUtil.getReader(u);
+		StreamReader reader = MyUtil.getReader(path);
 		string line = string.Empty;
 		while ((line = reader.ReadLine()) != null)
 		{
@@ -887,8 +885,7 @@ public class ScreenGame : IScreen
 		// stage 3 on hard gives 3 × 1.69 ≈ 5.07.
 		this.stageBonus = (float)(SaveData.getStage() + 1);
 		this.title = string.Empty;
-		MyGlobal.DIFFICULTY difficulty = SaveData.getDifficulty();
-		switch (difficulty)
+		switch (SaveData.getDifficulty())
 		{
 		case MyGlobal.DIFFICULTY.EASY:
 			this.stageBonus *= 1f;
@@ -963,8 +960,7 @@ public class ScreenGame : IScreen
 
 		public Parsing(string str)
 		{
-			StringTokenizer tokenizer = new StringTokenizer(str, "\n");
-			this.stack.push(tokenizer);
+			this.stack.push(new StringTokenizer(str, "\n"));
 		}
 
 		/// <summary>
@@ -991,8 +987,7 @@ public class ScreenGame : IScreen
 			{
 				return false;
 			}
-			StringTokenizer tokenizer = new StringTokenizer(pattern, "\n");
-			this.stack.push(tokenizer);
+			this.stack.push(new StringTokenizer(pattern, "\n"));
 			return true;
 		}
 
@@ -1001,12 +996,11 @@ public class ScreenGame : IScreen
 			// The body is collected from the first "{" to its matching "}", then pushed count
 			// times. The count is capped at 40 copies, so "loop:100" runs the body 40 times.
 			int count = Convert.ToInt32(time);
-			string token = string.Empty;
 			StringBuffer stringBuffer = new StringBuffer();
 			int depth = 0;
 			while (st.hasMoreTokens())
 			{
-				token = st.nextToken();
+				string token = st.nextToken();
 				if (token.Length > 0)
 				{
 					if (token.Equals("{"))
@@ -1030,8 +1024,7 @@ public class ScreenGame : IScreen
 			count = Math.Min(count, 40);
 			for (int i = 0; i < count; i++)
 			{
-				StringTokenizer tokenizer = new StringTokenizer(body, "\n");
-				this.stack.push(tokenizer);
+				this.stack.push(new StringTokenizer(body, "\n"));
 			}
 		}
 
@@ -1178,8 +1171,7 @@ public class ScreenGame : IScreen
 							this.rxs = new int[groups.Length][];
 							for (int i = 0; i < this.rxs.Length; i++)
 							{
-								int[] values = StringUtil.getInts(groups[i], ",");
-								this.rxs[i] = values;
+								this.rxs[i] = StringUtil.getInts(groups[i], ",");
 							}
 							continue;
 						}
@@ -1255,8 +1247,7 @@ public class ScreenGame : IScreen
 											}
 										}
 										reader.Close();
-										string value = stringBuffer.ToString().ToLower();
-										GameManager.s.allyTable.Add(names[i], value);
+										GameManager.s.allyTable.Add(names[i], stringBuffer.ToString().ToLower());
 									}
 								}
 								catch (Exception ex)
