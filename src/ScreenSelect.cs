@@ -49,29 +49,29 @@ public class ScreenSelect : IScreen {
 		// One striker ID per line; the line order must match SaveData.strikerInfos, which is
 		// indexed by the same counter.
 		StreamReader sr = MyUtil.getReader(GameManager.s.theme_root + "ally.dat");
-		string buff = string.Empty;
+		string line = string.Empty;
 		int idx = 0;
-		while ((buff = sr.ReadLine()) != null) {
-			string ID = buff.Trim().ToLower();
+		while ((line = sr.ReadLine()) != null) {
+			string ID = line.Trim().ToLower();
 			striker_loading(ID, GameManager.s.root + "unit/striker/" + ID +".striker", SaveData.strikerInfos[idx], idx);
 			idx++;
 		}
 		sr.Close();
 	}
 
-	void striker_loading( string ID, string u, StrikerInfo info, int idx ) {
-		StringBuffer temp = new StringBuffer();
-		StreamReader sr = MyUtil.getReader(u);
-		string buff = string.Empty;
-		while ((buff = sr.ReadLine()) != null) {
+	void striker_loading( string ID, string path, StrikerInfo info, int idx ) {
+		StringBuffer definition = new StringBuffer();
+		StreamReader sr = MyUtil.getReader(path);
+		string line = string.Empty;
+		while ((line = sr.ReadLine()) != null) {
 			// Lines starting with // after trimming are dropped; the rest are trimmed and
 			// lowercased as one block for the UnitStriker parser.
-			if (!buff.Trim().StartsWith("//")) {
-				temp.append(buff.Trim() + "\n");
+			if (!line.Trim().StartsWith("//")) {
+				definition.append(line.Trim() + "\n");
 			}
 		}
 		sr.Close();
-		GameManager.s.strikers.addElement(new UnitStriker(ID, temp.ToString().ToLower(), info));
+		GameManager.s.strikers.addElement(new UnitStriker(ID, definition.ToString().ToLower(), info));
 	}
 
 	override public void OnStart() {
@@ -118,14 +118,13 @@ public class ScreenSelect : IScreen {
 
             // EndlessMode면 하트 + 1 적용
             if (MyGlobal.bRealEndlessMode) {
-                bool heart_plus = SaveData.heart_plus;
-                if (heart_plus)
+                if (SaveData.heart_plus)
                 {
-                    float _HP_MAX = (float)GameManager.s.striker.HP_MAX;
+                    float hpMax = (float)GameManager.s.striker.HP_MAX;
                     // Example: HP_MAX 3 becomes 4, and HP is filled to that new maximum.
-                    _HP_MAX += 1;
-                    GameManager.s.striker.HP.Value = _HP_MAX;
-                    GameManager.s.striker.HP_MAX.Value = _HP_MAX;
+                    hpMax += 1;
+                    GameManager.s.striker.HP.Value = hpMax;
+                    GameManager.s.striker.HP_MAX.Value = hpMax;
                 }
             }
 			foreach (Unit unit in GameManager.s.strikers) {
