@@ -264,22 +264,21 @@ public class GameManager
 	public string makePattern(StringTokenizer st)
 	{
 		string output = string.Empty;
-		string tmp = string.Empty;
 		int depth = 0;
 		
 		while (st.hasMoreTokens())
 		{
-			tmp = st.nextToken();
+			string token = st.nextToken();
 			
-			if(tmp.Length <= 0)
+			if(token.Length <= 0)
 				continue;
 
-			if(tmp.Equals("{"))
+			if(token.Equals("{"))
 				depth++;
-			else if(tmp.Equals("}"))
+			else if(token.Equals("}"))
 				depth--;
 
-			output += tmp.Trim() + "\n";
+			output += token.Trim() + "\n";
 			
 			if(depth == 0)
 				break;
