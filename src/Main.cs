@@ -86,11 +86,8 @@ public class Main : MonoBehaviour
 		}
 		
 		// 타이틀 부터 시작
-		string category = "title";
-		string xmlName = "theme_name";
-		string themeRootPath = MyGlobal.s.themeRootPath;
 		// start a new game
-		GameManager gameManager = new GameManager(category, themeRootPath, xmlName);
+		GameManager gameManager = new GameManager("title", MyGlobal.s.themeRootPath, "theme_name");
 		gameManager.start();
 
 	}
@@ -104,7 +101,7 @@ public class Main : MonoBehaviour
 	void FixedUpdate()
 	{
 		// One ratio drives both axes, taken from width, so world units are square.
-		fScreenRatioY = fScreenRatioX = (float)(GameManager.gameRect.width / (float)Screen.width);
+		fScreenRatioY = fScreenRatioX = GameManager.gameRect.width / (float)Screen.width;
 
 		// Painting runs at the fixed step rather than per rendered frame.
 		GameManager.s.paint(g);
