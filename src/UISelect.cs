@@ -27,7 +27,7 @@ public class UISelect : UI {
 	public TweenColor _tweenUpgrade;
 	int _upgradePrice;
 
-	public ShipSelectButton[] _selectButtons = new ShipSelectButton[6];
+	public ShipSelectButton[] _selectButtons = new ShipSelectButton[SaveData.STRIKER_COUNT];
 
 	//sideWeapon
 	public UIButton _btnSideWeapon;
@@ -146,7 +146,7 @@ public class UISelect : UI {
 			return;
 
 		int numOfReadyStiker = 0;
-		for (int i = 0; i < 6; i ++) {
+		for (int i = 0; i < SaveData.STRIKER_COUNT; i ++) {
 			if (_selectButtons [i].canGo ()) {
 				if(SaveData.tutorial > 5) {
 					_selectButtons[i].fx_event.PlayEffect();
@@ -244,7 +244,7 @@ public class UISelect : UI {
 		_labelMoney.text = string.Format("{0} {1}", Strings.s.icon_gold, SaveData.money.ToString("n0"));
 		_labelDiamond.text = string.Format("{0} {1}", Strings.s.icon_gem, SaveData.gems.ToString("n0"));
 
-		for (int i = 0; i < 6; i ++) {
+		for (int i = 0; i < SaveData.STRIKER_COUNT; i ++) {
 			_selectButtons[i].UpdateInfo();
 		}
 
