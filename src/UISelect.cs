@@ -317,8 +317,7 @@ public class UISelect : UI {
 	}
 
 	void selectStriker(int idx) {
-		bool bSelect = _screen.OnSelectStriker(idx);
-		if(bSelect) {
+		if(_screen.OnSelectStriker(idx)) {
 			SaveData.cur_striker = idx;
 		}
 	}
