@@ -130,17 +130,17 @@ public class UISocial : UI
     public void updateEventInfo()
     {
         /*-- Invtiation Event UI --*/
-        int Per15 = 15;
+        int inviteGoal = 15;
         int inviteCnt = (int)SaveData.inviteCnt;
 
         // Once 15 invites are reached the event panel is hidden; the label is not updated then.
-        if (inviteCnt >= Per15)
+        if (inviteCnt >= inviteGoal)
         {
             panelInviteEvent.SetActive(false);
         }
         else
         {
-            _labelInviteEvent.text = string.Format(Strings.s.invitation_event, inviteCnt, Per15);
+            _labelInviteEvent.text = string.Format(Strings.s.invitation_event, inviteCnt, inviteGoal);
         }
     }
 
@@ -192,15 +192,15 @@ public class UISocial : UI
                         {
                             // Scale is read before reparenting and written back after, because
                             // setting parent without worldPositionStays keeps world scale.
-                            GameObject obj = (GameObject)Instantiate(_listItem.gameObject);
+                            GameObject row = (GameObject)Instantiate(_listItem.gameObject);
 
-                            UIFriendListItem li = obj.GetComponent<UIFriendListItem>();
+                            UIFriendListItem li = row.GetComponent<UIFriendListItem>();
 
                             Vector3 scale = li.transform.localScale;
 
                             li.init(user);
 
-                            obj.transform.parent = _panelFriendsRoot.transform;
+                            row.transform.parent = _panelFriendsRoot.transform;
                             li.transform.localScale = scale;
                         }
                     }
@@ -279,23 +279,23 @@ public class UISocial : UI
                 // show as 0.
                 int month = MyGlobal.getCurrentMonth();
 
-                foreach (return_GET_USERS_users users in retval.users)
+                foreach (return_GET_USERS_users entry in retval.users)
                 {
-                    string ID = users.login_id;
+                    string ID = entry.login_id;
 
                     // Server users not in the Facebook friend map are ignored.
                     if (MyFBManager._infoFriends.ContainsKey(ID))
                     {
                         UserInfo info = MyFBManager._infoFriends[ID];
-                        info.account_id = users.account_id;
-                        info.ship = users.ship;
-                        if (!string.IsNullOrEmpty(users.date))
+                        info.account_id = entry.account_id;
+                        info.ship = entry.ship;
+                        if (!string.IsNullOrEmpty(entry.date))
                         {
-                            info.date = long.Parse(users.date);
+                            info.date = long.Parse(entry.date);
                         }
                         if (month == info.date)
                         {
-                            info.score = users.account_score;
+                            info.score = entry.account_score;
                         }
                         else
                         {
@@ -395,33 +395,32 @@ public class UISocial : UI
 
 
                 int month = MyGlobal.getCurrentMonth();
-                foreach (return_GET_USERS_users users in retval.users)
+                foreach (return_GET_USERS_users entry in retval.users)
                 {
                     // IDs shorter than 3 characters are skipped; the first 2 characters are
                     // stripped, e.g. "xy123" becomes "123". The counter i still advances for
                     // skipped entries.
-                    if (!string.IsNullOrEmpty(users.login_id) && users.login_id.Length > 2)
+                    if (!string.IsNullOrEmpty(entry.login_id) && entry.login_id.Length > 2)
                     {
-                        string ID = users.login_id;
-                        ID = users.login_id.Substring(2, users.login_id.Length - 2);
-                        UserInfo user = new UserInfo(ID, users.account_name);
-                        user.account_id = users.account_id;
-                        user.ship = users.ship;
-                        if (!string.IsNullOrEmpty(users.date))
+                        string ID = entry.login_id.Substring(2, entry.login_id.Length - 2);
+                        UserInfo user = new UserInfo(ID, entry.account_name);
+                        user.account_id = entry.account_id;
+                        user.ship = entry.ship;
+                        if (!string.IsNullOrEmpty(entry.date))
                         {
-                            user.date = long.Parse(users.date);
+                            user.date = long.Parse(entry.date);
                         }
                         if (month == user.date)
                         {
-                            user.score = users.account_score;
+                            user.score = entry.account_score;
                         }
                         else
                         {
                             user.score = 0;
                         }
 
-                        user.open_privacy = (users.open_privacy != 0);
-                        user.rank = users.rank;
+                        user.open_privacy = (entry.open_privacy != 0);
+                        user.rank = entry.rank;
 
                         // The first entry in the reply is the current player's own row; it is
                         // shown in the pinned slot and not added to the list.
@@ -432,15 +431,15 @@ public class UISocial : UI
                         else
                         {
                             tempList.Add(user);
-                            GameObject obj = (GameObject)Instantiate(_listItemAll.gameObject);
+                            GameObject row = (GameObject)Instantiate(_listItemAll.gameObject);
 
-                            UIFriendListItem li = obj.GetComponent<UIFriendListItem>();
+                            UIFriendListItem li = row.GetComponent<UIFriendListItem>();
 
                             Vector3 scale = li.transform.localScale;
 
                             li.init(user);
 
-                            obj.transform.parent = _panelAllRoot.transform;
+                            row.transform.parent = _panelAllRoot.transform;
                             li.transform.localScale = scale;
                         }
                     }
