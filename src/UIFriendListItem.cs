@@ -127,8 +127,6 @@ public class UIFriendListItem : UI {
 		// Disabled while the feed dialog is open; it is enabled again only on error or cancel.
 		_btnInvite.isEnabled = false;
 		
-		int reward	= 5000;
-	
 		Facebook.FacebookDelegate callback = delegate( FBResult result ) 
 		{
 			// The result text is checked for "cancel", so a dismissed dialog gives no credit.
