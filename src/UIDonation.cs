@@ -42,17 +42,17 @@ public class UIDonation : UI {
 			go.transform.localPosition	= _listItem.transform.localPosition;
 			go.transform.localScale		= _listItem.transform.localScale;
 			
-			UIDonationListItem item2 = go.GetComponent<UIDonationListItem>();
+			UIDonationListItem row = go.GetComponent<UIDonationListItem>();
 
             if (item.HasField("from_id"))
             {
-                string social_id = item.GetField("from_id").str;
-                UserInfo info = MyFBManager.findUserInfoByAccountID(social_id);
+                string accountID = item.GetField("from_id").str;
+                UserInfo info = MyFBManager.findUserInfoByAccountID(accountID);
 
                 // A donor not found in the friend data keeps the template row with no name.
                 if (info != null)
                 {
-                    item2.init(info);
+                    row.init(info);
                 }
             }
             else
