@@ -353,13 +353,13 @@ public class UIShop : UI
                     if (retBasic.result == "OK")
                     {
                         MyFlurryManager.s.logEvent("reward " + bundleID);
-                        int _nRewardGoldApps = SaveData.REWARD_GOLD_APPS.Value;
-                        SaveData.money += _nRewardGoldApps;
+                        int rewardGold = SaveData.REWARD_GOLD_APPS.Value;
+                        SaveData.money += rewardGold;
 
                         // Closes any open dialog at once so the reward message is not stacked
                         // behind it.
                         UIMsgBox.closeWindowImmediately();
-                        UIMsgBox.show(string.Format(Strings.s.reward_is_given, Strings.s.icon_gold + _nRewardGoldApps.ToString("n0")), UIMsgBox.BTNTYPE.OK, delegate(UIMsgBox.BTN btn)
+                        UIMsgBox.show(string.Format(Strings.s.reward_is_given, Strings.s.icon_gold + rewardGold.ToString("n0")), UIMsgBox.BTNTYPE.OK, delegate(UIMsgBox.BTN btn)
                         {
                         }, UIMsgBox.BTNTYPE.OK, 0f, true);
 
@@ -447,20 +447,20 @@ public class UIShop : UI
                 {
                     if (retBasic.result == "OK")
                     {
-                        return_Coupon _return_Coupon = Strings.LoadJsonObjectFromString<return_Coupon>(json);
+                        return_Coupon coupon = Strings.LoadJsonObjectFromString<return_Coupon>(json);
                         
                         MyFlurryManager.s.logEvent("reward " + code);
 
-                        int _reward = _return_Coupon.amount;
+                        int reward = coupon.amount;
                         // An amount of 0 from the server is treated as 2 gems, e.g. a reply with
                         // no amount gives 2.
-                        if (_reward == 0) _reward = 2;
+                        if (reward == 0) reward = 2;
 
-                        SaveData.gems += _reward;
+                        SaveData.gems += reward;
 
 
                         UIMsgBox.closeWindowImmediately();
-                        UIMsgBox.show(string.Format(Strings.s.reward_is_given, Strings.s.icon_gem + _reward.ToString("n0")), UIMsgBox.BTNTYPE.OK, delegate(UIMsgBox.BTN btn)
+                        UIMsgBox.show(string.Format(Strings.s.reward_is_given, Strings.s.icon_gem + reward.ToString("n0")), UIMsgBox.BTNTYPE.OK, delegate(UIMsgBox.BTN btn)
                         {
                         }, UIMsgBox.BTNTYPE.OK, 0f, true);
 
