@@ -220,9 +220,8 @@ public class Unit {
 					if (GameManager.bGamePlaying &&  unit.bEnemy ) {
 						// Stacked damage is capped at remaining HP so overkill is not shown, while
 						// HP still drops by full power.
-						float tmppower = (power > (float)unit.HP) ? (float)unit.HP : power;
+						float damage = (power > (float)unit.HP) ? (float)unit.HP : power;
 
-                        float damage = tmppower;
                         unit.stackedDamage += damage;
                         unit.attackedPos = unit2D.vPos;
 					}
@@ -267,83 +266,83 @@ public class Unit {
 		bonus /= 200;
 		if(bonus<1)
 			bonus=1;
-		int _64 = bonus / 64;
+		int marks64 = bonus / 64;
 		// The three counts are a place-value split in base 8, so the marks add up to the bonus.
-		int _8 = (bonus % 64) / 8;
-		int _1 = bonus % 8;
+		int marks8 = (bonus % 64) / 8;
+		int marks1 = bonus % 8;
 		if (unit2D != null) {
 			Vector3 vPos = unit2D.vPos;
 			vPos.z = -900;
 			int cnt = 3;
-			for (int i = 0; i < _64; i++) {
-				FxKillMark.PlayEffect(Color.white, vPos, null, 80, ++cnt*0.1f, 0, 160+_64/2,64,2);
+			for (int i = 0; i < marks64; i++) {
+				FxKillMark.PlayEffect(Color.white, vPos, null, 80, ++cnt*0.1f, 0, 160+marks64/2,64,2);
 			}
-			for (int i = 0; i < _8; i++) {
-				FxKillMark.PlayEffect(Color.white, vPos, null, 40, ++cnt*0.1f, 0, 80+_8/2,8,1);
+			for (int i = 0; i < marks8; i++) {
+				FxKillMark.PlayEffect(Color.white, vPos, null, 40, ++cnt*0.1f, 0, 80+marks8/2,8,1);
 			}
-			for (int i = 0; i < _1; i++) {
-				FxKillMark.PlayEffect(Color.red, vPos, null, 25, ++cnt*0.1f, 0, 50+_1/2,1,0);
+			for (int i = 0; i < marks1; i++) {
+				FxKillMark.PlayEffect(Color.red, vPos, null, 25, ++cnt*0.1f, 0, 50+marks1/2,1,0);
 			}
 		}
 		stackedDamage = 0;
 	}
     
     // set setting datas
-	public void parseCommonUnitSetting( string name , string val ) {
+	public void parseCommonUnitSetting( string key , string value ) {
         try {
-            if (name.Equals ("xs")) {
-                xs = StringUtil.getInts (val, ",");
-            } else if (name.Equals ("ys")) {
-                ys = StringUtil.getInts (val, ",");
-            } else if (name.Equals ("bgcolor")) {
-                bgColor = new MyColor (Convert.ToInt32 (val, 16));
-            } else if (name.Equals ("fgcolor")) {
-                fgColor = new MyColor (Convert.ToInt32 (val, 16));
-            } else if (name.Equals ("arc")) {
+            if (key.Equals ("xs")) {
+                xs = StringUtil.getInts (value, ",");
+            } else if (key.Equals ("ys")) {
+                ys = StringUtil.getInts (value, ",");
+            } else if (key.Equals ("bgcolor")) {
+                bgColor = new MyColor (Convert.ToInt32 (value, 16));
+            } else if (key.Equals ("fgcolor")) {
+                fgColor = new MyColor (Convert.ToInt32 (value, 16));
+            } else if (key.Equals ("arc")) {
                 // , ,1,5
-                string[] temp = StringUtil.getStrings (val, ",");
+                string[] fields = StringUtil.getStrings (value, ",");
                 // Lists with fewer than four fields are ignored; bad numbers are swallowed by the
                 // catch below.
-                if (temp.Length >= 4) {
-                    spin_Arcs [0] = MathUtil.toRadian ((float)Convert.ToDouble (temp [0]));
-                    spin_Arcs [1] = MathUtil.toRadian ((float)Convert.ToDouble (temp [1]));
+                if (fields.Length >= 4) {
+                    spin_Arcs [0] = MathUtil.toRadian ((float)Convert.ToDouble (fields [0]));
+                    spin_Arcs [1] = MathUtil.toRadian ((float)Convert.ToDouble (fields [1]));
                     if (bEnemy)
-                        spin_ArcGrow = (float)Convert.ToDouble (temp [2]);
+                        spin_ArcGrow = (float)Convert.ToDouble (fields [2]);
                     else
-                        spin_ArcGrow = (float)Convert.ToDouble (temp [2]);
-                    spin_ArcLoop = Convert.ToInt32 (temp [3]);
+                        spin_ArcGrow = (float)Convert.ToDouble (fields [2]);
+                    spin_ArcLoop = Convert.ToInt32 (fields [3]);
                 }
-            } else if (name.Equals ("speed")) {
+            } else if (key.Equals ("speed")) {
                 // , ,1,5
-                string[] temp = StringUtil.getStrings (val, ",");
-                if (temp.Length >= 4) {
+                string[] fields = StringUtil.getStrings (value, ",");
+                if (fields.Length >= 4) {
                     if (bEnemy) {
                         // Only enemy speeds scale with the save speed factor.
-                        speeds [0] = (float)(Convert.ToDouble (temp [0]) * SaveData.speedUPFactor);
-                        speeds [1] = (float)(Convert.ToDouble (temp [1]) * SaveData.speedUPFactor);
+                        speeds [0] = (float)(Convert.ToDouble (fields [0]) * SaveData.speedUPFactor);
+                        speeds [1] = (float)(Convert.ToDouble (fields [1]) * SaveData.speedUPFactor);
                     } else {
-                        speeds [0] = (float)Convert.ToDouble (temp [0]);
-                        speeds [1] = (float)Convert.ToDouble (temp [1]);
+                        speeds [0] = (float)Convert.ToDouble (fields [0]);
+                        speeds [1] = (float)Convert.ToDouble (fields [1]);
                     }
 
-                    speedGrow = (float)Convert.ToDouble (temp [2]);
-                    speedLoop = Convert.ToInt32 (temp [3]);
+                    speedGrow = (float)Convert.ToDouble (fields [2]);
+                    speedLoop = Convert.ToInt32 (fields [3]);
                 }
-            } else if (name.Equals ("size")) {
+            } else if (key.Equals ("size")) {
                 // , ,1,5
-                string[] temp = StringUtil.getStrings (val, ",");
-                if (temp.Length >= 4) {
-                    sizes [0] = (float)Convert.ToDouble (temp [0]);
-                    sizes [1] = (float)Convert.ToDouble (temp [1]);
-                    sizeGrow = (float)Convert.ToDouble (temp [2]);
-                    sizeLoop = Convert.ToInt32 (temp [3]);
+                string[] fields = StringUtil.getStrings (value, ",");
+                if (fields.Length >= 4) {
+                    sizes [0] = (float)Convert.ToDouble (fields [0]);
+                    sizes [1] = (float)Convert.ToDouble (fields [1]);
+                    sizeGrow = (float)Convert.ToDouble (fields [2]);
+                    sizeLoop = Convert.ToInt32 (fields [3]);
                 }
-            } else if (name.Equals ("name")) {
-                this.name = Strings.getByName (val);
-            } else if (name.Equals ("shader")) {
-                if (val.Equals ("additive")) {
+            } else if (key.Equals ("name")) {
+                this.name = Strings.getByName (value);
+            } else if (key.Equals ("shader")) {
+                if (value.Equals ("additive")) {
                     this.bAdditive = true;
-                } else if (val.Equals ("multiply")) {
+                } else if (value.Equals ("multiply")) {
                     this.bMultiply = true;
                 }
             }
