@@ -131,9 +131,9 @@ public class Unit2D : MonoBehaviour
         GameObject unitInstanceProto = (GameObject)Instantiate(MyGlobal.s.unit2D);
 
 		Texture tex = (Texture)Resources.Load(GameManager.s.root + MyGlobal.s.themeImgPath + unit.ID, typeof(Texture));
-		Mesh mesh2 = unitInstanceProto.GetComponent<MeshFilter>().mesh;
+		Mesh mesh = unitInstanceProto.GetComponent<MeshFilter>().mesh;
 
-		Vector3[] vs = mesh2.vertices;
+		Vector3[] vs = mesh.vertices;
 		// Zero width or height, or a texture at most 2 pixels high, collapses the quad to one
 		// point so nothing shows.
 		if (unit.maxY_save - unit.minY_save==0 || unit.maxX_save - unit.minX_save==0 ||
@@ -153,7 +153,7 @@ public class Unit2D : MonoBehaviour
 			vs[2] = new Vector3(unit.minX_save, unit.minY_save, 0);
 			vs[3] = new Vector3(unit.maxX_save, unit.maxY_save, 0);
 		}
- 		mesh2.vertices = vs;
+ 		mesh.vertices = vs;
 
 		// When several flags are set, additive wins over multiply, and multiply wins over collider
 		// target.
