@@ -67,7 +67,7 @@ internal class UnitEnemyAlly : Unit
 			size_add -= 0.12f;
 		}
 		this.ID = ID;
-		string text = null;
+		string startPattern = null;
 		this.rr = rr;
 		this.speed_add = speed_add;
 		this.size_add = size_add;
@@ -96,8 +96,8 @@ internal class UnitEnemyAlly : Unit
 		this.abs = abs;
 		this.sx = X;
 		this.sy = Y;
-		this.X = (float)X;
-		this.Y = (float)Y;
+		this.X = X;
+		this.Y = Y;
 		this.desttype = desttype;
 		this.layer = enemytype;
 		switch (enemytype)
@@ -157,54 +157,51 @@ internal class UnitEnemyAlly : Unit
 			}
 			break;
 		}
-		string text2 = string.Empty;
-		string text3 = string.Empty;
-		string text4 = string.Empty;
 		StringTokenizer stringTokenizer = new StringTokenizer(info, "\n");
 		while (stringTokenizer.hasMoreTokens())
 		{
-			text2 = stringTokenizer.nextToken();
-			int num = text2.IndexOf(":");
-			if (num == -1)
+			string line = stringTokenizer.nextToken();
+			int colon = line.IndexOf(":");
+			if (colon == -1)
 			{
 				continue;
 			}
-			text3 = text2.Substring(0, num);
-			text4 = text2.Substring(num + 1);
-			if (text3.Equals("shoottype"))
+			string key = line.Substring(0, colon);
+			string value = line.Substring(colon + 1);
+			if (key.Equals("shoottype"))
 			{
-				this.shoottype = Convert.ToInt32(text4);
+				this.shoottype = Convert.ToInt32(value);
 			}
-			else if (text3.Equals("follow"))
+			else if (key.Equals("follow"))
 			{
 				this.followStriker = true;
 			}
-			else if (text3.Equals("movetype"))
+			else if (key.Equals("movetype"))
 			{
-				this.movetype = Convert.ToInt32(text4);
+				this.movetype = Convert.ToInt32(value);
 			}
-			else if (text3.Equals("energy"))
+			else if (key.Equals("energy"))
 			{
-				this.HP_MAX.Value = Convert.ToInt32(text4);
+				this.HP_MAX.Value = Convert.ToInt32(value);
 				this.HP.Value = this.HP_MAX;
 			}
-			else if (text3.Equals("weapons") && this.weaponTable != null)
+			else if (key.Equals("weapons") && this.weaponTable != null)
 			{
-				string[] strings = StringUtil.getStrings(text4, "/");
-				this.weaponss = new Weapon[strings.Length][];
-				this.weaponssTime = new int[strings.Length];
+				string[] levels = StringUtil.getStrings(value, "/");
+				this.weaponss = new Weapon[levels.Length][];
+				this.weaponssTime = new int[levels.Length];
 				for (int i = 0; i < this.weaponss.Length; i++)
 				{
-					string[] strings2 = StringUtil.getStrings(strings[i], ",");
+					string[] fields = StringUtil.getStrings(levels[i], ",");
 					// For enemies, the last field of each level is its duration in frames, not a
 					// weapon ID: "a,b,60" gives weapons a and b for 60 frames.
-					Weapon[] array = new Weapon[strings2.Length - 1];
-					for (int j = 0; j < array.Length; j++)
+					Weapon[] levelWeapons = new Weapon[fields.Length - 1];
+					for (int j = 0; j < levelWeapons.Length; j++)
 					{
-						array[j] = (this.weaponTable[strings2[j]] as Weapon).cloneWeapon();
+						levelWeapons[j] = (this.weaponTable[fields[j]] as Weapon).cloneWeapon();
 					}
-					this.weaponss[i] = array;
-					this.weaponssTime[i] = Convert.ToInt32(strings2[strings2.Length - 1]);
+					this.weaponss[i] = levelWeapons;
+					this.weaponssTime[i] = Convert.ToInt32(fields[fields.Length - 1]);
 				}
 				if (this.weaponss.Length > 0)
 				{
@@ -213,7 +210,7 @@ internal class UnitEnemyAlly : Unit
 				}
 				this.weaponTable = null;
 			}
-			else if (text3.Equals("weapon"))
+			else if (key.Equals("weapon"))
 			{
 				if (this.weaponTable == null)
 				{
@@ -221,37 +218,37 @@ internal class UnitEnemyAlly : Unit
 				}
 				if (this.bEnemy)
 				{
-					this.weaponTable.Add(text4, new Weapon(this.ID, text4, stringTokenizer, false));
+					this.weaponTable.Add(value, new Weapon(this.ID, value, stringTokenizer, false));
 				}
 				else
 				{
-					this.weaponTable.Add(text4, new Weapon(this.ID, text4, stringTokenizer, true));
+					this.weaponTable.Add(value, new Weapon(this.ID, value, stringTokenizer, true));
 				}
 			}
-			else if (text3.Equals("power"))
+			else if (key.Equals("power"))
 			{
 				// Power from the definition is raised by 5 percent.
-				this.power = (float)Convert.ToDouble(text4) * 1.05f;
+				this.power = (float)Convert.ToDouble(value) * 1.05f;
 			}
-			else if (text3.Equals("life"))
+			else if (key.Equals("life"))
 			{
-				this.lifeTime = Convert.ToInt32(text4);
+				this.lifeTime = Convert.ToInt32(value);
 			}
-			else if (text3.StartsWith("set"))
+			else if (key.StartsWith("set"))
 			{
-				if (text4.Equals("destroy"))
+				if (value.Equals("destroy"))
 				{
 					this.strDestroy = GameManager.s.makePattern(stringTokenizer);
 				}
-				else if (text4.Equals("start"))
+				else if (value.Equals("start"))
 				{
 					// The start pattern is kept and run only after position and stats are final.
-					text = GameManager.s.makePattern(stringTokenizer);
+					startPattern = GameManager.s.makePattern(stringTokenizer);
 				}
 			}
 			else
 			{
-				this.parseCommonUnitSetting(text3, text4);
+				this.parseCommonUnitSetting(key, value);
 			}
 		}
 		// Added to its group before the stat scaling, so it is already listed while the start
@@ -267,7 +264,7 @@ internal class UnitEnemyAlly : Unit
 			this.bAdditive = bAdditive;
 			this.bMultiply = bMultiply;
 		}
-		this.HP.Value += (float)hp_add;
+		this.HP.Value += hp_add;
 		if (this.HP <= 0f)
 		{
 			this.HP.Value = 0f;
@@ -276,8 +273,7 @@ internal class UnitEnemyAlly : Unit
 		{
 			// Enemy HP scales by 1.2 × factor², is truncated, then multiplied by (stage+2)/2. For
 			// 100 HP, a factor of 1 and stage 0, that gives 120.
-			float value = (float)((int)(1.2f * (float)this.HP * SaveData.speedUPFactor * SaveData.speedUPFactor));
-			this.HP.Value = value * (SaveData.getStage() + 2f) / 2f;
+			this.HP.Value = (int)(1.2f * (float)this.HP * SaveData.speedUPFactor * SaveData.speedUPFactor) * (SaveData.getStage() + 2f) / 2f;
 		}
 		this.HP_MAX = this.HP;
 		// This unit's speed, size and arc arrays are bumped by its additions, and the unit then
@@ -291,7 +287,7 @@ internal class UnitEnemyAlly : Unit
 		this.speed = this.speeds[0];
 		this.size = this.sizes[0];
 		this.spin_Arc = this.spin_Arcs[0];
-		if (text != null)
+		if (startPattern != null)
 		{
 			(GameManager.s.nowScreen as ScreenGame).makeParsing(string.Concat(new object[]
 			{
@@ -300,7 +296,7 @@ internal class UnitEnemyAlly : Unit
 				",",
 				this.Y,
 				"\n",
-				text
+				startPattern
 			}));
 		}
 		this.initUnit3D();
@@ -377,36 +373,36 @@ internal class UnitEnemyAlly : Unit
 			this.Y = GameManager.s.striker.Y;
 			return;
 		}
-		float num = (float)this.rx[this.count];
-		float num2 = (float)this.ry[this.count];
+		float targetX = this.rx[this.count];
+		float targetY = this.ry[this.count];
 		if (!this.abs)
 		{
-			num += (float)this.sx;
-			num2 += (float)this.sy;
+			targetX += this.sx;
+			targetY += this.sy;
 		}
-		float num3 = num - this.X;
-		float num4 = -num2 + this.Y;
-		bool flag = false;
+		float dx = targetX - this.X;
+		float dy = -targetY + this.Y;
+		bool bursting = false;
 		for (int i = 0; i < this.weapons.Length; i++)
 		{
 			if (this.weapons[i].minlength2 > 0)
 			{
-				flag = true;
+				bursting = true;
 				break;
 			}
 		}
 		// Shoot types 1 and 3 stop moving while any weapon is mid-burst.
-		if (this.speed != 0f && ((this.shoottype != 1 && this.shoottype != 3) || !flag))
+		if (this.speed != 0f && ((this.shoottype != 1 && this.shoottype != 3) || !bursting))
 		{
-			float num5 = (float)Math.Sqrt(Math.Pow((double)(num - this.X), 2.0) + Math.Pow((double)(num2 - this.Y), 2.0));
-			this.X += num3 / num5 * this.speed;
-			this.Y += -num4 / num5 * this.speed;
+			float dist = (float)Math.Sqrt(Math.Pow(targetX - this.X, 2.0) + Math.Pow(targetY - this.Y, 2.0));
+			this.X += dx / dist * this.speed;
+			this.Y += -dy / dist * this.speed;
 		}
-		if ((this.shoottype == 2 || this.shoottype == 3) && flag)
+		if ((this.shoottype == 2 || this.shoottype == 3) && bursting)
 		{
 			// Types 2 and 3 spin 0.5 rad per frame during a burst.
 			this.spin_Arc += 0.5f;
-			if ((double)this.spin_Arc > 6.283185307179586)
+			if (this.spin_Arc > Math.PI * 2)
 			{
 				this.spin_Arc = 0f;
 			}
@@ -416,68 +412,68 @@ internal class UnitEnemyAlly : Unit
 			switch (this.movetype)
 			{
 			case 0:
-				if (num3 >= 0f)
+				if (dx >= 0f)
 				{
-					this.spin_Arc = (float)Math.Atan((double)(num4 / num3));
+					this.spin_Arc = (float)Math.Atan(dy / dx);
 				}
 				else
 				{
-					this.spin_Arc = (float)(Math.Atan((double)(num4 / num3)) + 3.1415926535897931);
+					this.spin_Arc = (float)(Math.Atan(dy / dx) + Math.PI);
 				}
 				if (this.spin_Arc < 0f)
 				{
-					this.spin_Arc += (float)6.2831853071795862;
+					this.spin_Arc += (float)(Math.PI * 2);
 				}
 				// The quarter turn lines the sprite up with its heading.
-				this.spin_Arc -= 1.57079637f;
+				this.spin_Arc -= (float)(Math.PI / 2);
 				break;
 			case 1:
 			case 5:
 			{
-				float num6 = GameManager.s.striker.X - this.X;
-				float num7 = -GameManager.s.striker.Y + this.Y;
-				if (num6 != 0f)
+				float toStrikerX = GameManager.s.striker.X - this.X;
+				float toStrikerY = -GameManager.s.striker.Y + this.Y;
+				if (toStrikerX != 0f)
 				{
-					float num8 = 0f;
-					if (num6 >= 0f)
+					float arc = 0f;
+					if (toStrikerX >= 0f)
 					{
-						num8 = (float)Math.Atan((double)(num7 / num6));
+						arc = (float)Math.Atan(toStrikerY / toStrikerX);
 					}
 					else
 					{
-						num8 = (float)(Math.Atan((double)(num7 / num6)) + 3.1415926535897931);
+						arc = (float)(Math.Atan(toStrikerY / toStrikerX) + Math.PI);
 					}
-					if (num8 < 0f)
+					if (arc < 0f)
 					{
-						num8 += (float)6.2831853071795862;
+						arc += (float)(Math.PI * 2);
 					}
 					// An angle of exactly 0 keeps the previous heading.
-					if ((double)num8 > 0.0 && (double)num8 < 6.283185307179586)
+					if (arc > 0f && arc < Math.PI * 2)
 					{
-						num8 -= 1.57079637f;
-						num8 -= this.spin_Arcs[1];
+						arc -= (float)(Math.PI / 2);
+						arc -= this.spin_Arcs[1];
 					}
 					else
 					{
-						num8 = this.old_Spin_Arc;
+						arc = this.old_Spin_Arc;
 					}
 					if (this.movetype == 5)
 					{
-						float num9 = num8 - this.spin_Arc;
+						float turn = arc - this.spin_Arc;
 						// Type 5 turns at most 0.02 rad per frame.
-						if (Mathf.Abs(num9) > 0.02f)
+						if (Mathf.Abs(turn) > 0.02f)
 						{
-							if (num9 > 0f)
+							if (turn > 0f)
 							{
-								num8 = this.spin_Arc + 0.02f;
+								arc = this.spin_Arc + 0.02f;
 							}
 							else
 							{
-								num8 = this.spin_Arc - 0.02f;
+								arc = this.spin_Arc - 0.02f;
 							}
 						}
 					}
-					this.spin_Arc = num8;
+					this.spin_Arc = arc;
 					this.old_Spin_Arc = this.spin_Arc;
 				}
 				break;
@@ -486,10 +482,10 @@ internal class UnitEnemyAlly : Unit
 		}
 		// A waypoint counts as reached when both deltas are under one step; the unit then snaps to
 		// it.
-		if ((double)Math.Abs(num3) < (double)this.speed && (double)Math.Abs(num4) < (double)this.speed)
+		if (Math.Abs(dx) < this.speed && Math.Abs(dy) < this.speed)
 		{
-			this.X = num;
-			this.Y = num2;
+			this.X = targetX;
+			this.Y = targetY;
 			this.count++;
 			if (this.count >= Math.Min(this.rx.Length, this.ry.Length))
 			{
@@ -498,12 +494,12 @@ internal class UnitEnemyAlly : Unit
 				// to it.
 				if (!this.rr)
 				{
-					this.X = (float)this.rx[0];
-					this.Y = (float)this.ry[0];
+					this.X = this.rx[0];
+					this.Y = this.ry[0];
 					if (!this.abs)
 					{
-						this.X += (float)this.sx;
-						this.Y += (float)this.sy;
+						this.X += this.sx;
+						this.Y += this.sy;
 					}
 				}
 			}
