@@ -42,62 +42,59 @@ public class UnitStriker : Unit
 		this.info = info;
 		this.ID = ID;
 		this.ID_original = ID;
-		string text = string.Empty;
-		string text2 = string.Empty;
-		string text3 = string.Empty;
 		StringTokenizer stringTokenizer = new StringTokenizer(info, "\n");
 		while (stringTokenizer.hasMoreTokens())
 		{
-			text = stringTokenizer.nextToken();
-			int num = text.IndexOf(":");
-			if (num == -1)
+			string line = stringTokenizer.nextToken();
+			int colon = line.IndexOf(":");
+			if (colon == -1)
 			{
 				continue;
 			}
-			text2 = text.Substring(0, num);
-			text3 = text.Substring(num + 1);
-			if (text2.Equals("desc"))
+			string key = line.Substring(0, colon);
+			string value = line.Substring(colon + 1);
+			if (key.Equals("desc"))
 			{
-				this.desc = text3;
+				this.desc = value;
 			}
-			else if (text2.StartsWith("set"))
+			else if (key.StartsWith("set"))
 			{
-				if (text3.StartsWith("sp"))
+				if (value.StartsWith("sp"))
 				{
 					// makePattern consumes the following lines from the tokenizer, so the pattern
 					// body must come directly after the "set" line.
 					this.sp = GameManager.s.makePattern(stringTokenizer);
 				}
-				else if (text3.StartsWith("bomb"))
+				else if (value.StartsWith("bomb"))
 				{
 					this.strBomb = GameManager.s.makePattern(stringTokenizer);
 				}
-				else if (text3.StartsWith("destroy"))
+				else if (value.StartsWith("destroy"))
 				{
 					this.strDestroy = GameManager.s.makePattern(stringTokenizer);
 				}
 			}
-			else if (text2.Equals("energy"))
+			else if (key.Equals("energy"))
 			{
-				this.HP_MAX.Value = Convert.ToInt32(text3);
+				this.HP_MAX.Value = Convert.ToInt32(value);
 				this.HP.Value = this.HP_MAX;
 			}
-			else if (text2.Equals("weapons") && this.weaponTable != null)
+			else if (key.Equals("weapons") && this.weaponTable != null)
 			{
 				// Levels are separated by "/" and weapon IDs by ","; "a/a,b" gives level 0 with
 				// one weapon and level 1 with two.
-				string[] strings = StringUtil.getStrings(text3, "/");
-				this.weaponss = new Weapon[strings.Length][];
-				this.weaponssTime = new int[strings.Length];
+				string[] levels = StringUtil.getStrings(value, "/");
+				this.weaponss = new Weapon[levels.Length][];
+				this.weaponssTime = new int[levels.Length];
 				for (int i = 0; i < this.weaponss.Length; i++)
 				{
-					string[] strings2 = StringUtil.getStrings(strings[i], ",");
-					Weapon[] array = new Weapon[strings2.Length];
-					for (int j = 0; j < array.Length; j++)
+					string[] fields = StringUtil.getStrings(levels[i], ",");
+					Weapon[] levelWeapons = new Weapon[fields.Length];
+					for (int j = 0; j < levelWeapons.Length; j++)
 					{
-						array[j] = (this.weaponTable[strings2[j]] as Weapon).cloneWeapon();
+						levelWeapons[j] = (this.weaponTable[fields[j]] as Weapon).cloneWeapon();
 					}
-					this.weaponss[i] = array;
+					this.weaponss[i] = levelWeapons;
 					// A time of -1 never counts down to 0, so the striker's levels never rotate on
 					// their own.
 					this.weaponssTime[i] = -1;
@@ -110,17 +107,17 @@ public class UnitStriker : Unit
 				// The table is dropped after use, so a second "weapons" line is ignored.
 				this.weaponTable = null;
 			}
-			else if (text2.Equals("weapon"))
+			else if (key.Equals("weapon"))
 			{
 				if (this.weaponTable == null)
 				{
 					this.weaponTable = new Hashtable();
 				}
-				this.weaponTable.Add(text3, new Weapon(this.ID, text3, stringTokenizer, true));
+				this.weaponTable.Add(value, new Weapon(this.ID, value, stringTokenizer, true));
 			}
 			else
 			{
-				this.parseCommonUnitSetting(text2, text3);
+				this.parseCommonUnitSetting(key, value);
 			}
 		}
 		this.speed = this.speeds[0];
@@ -128,9 +125,9 @@ public class UnitStriker : Unit
 		this.spin_Arc = this.spin_Arcs[0];
 		this.initUnit3D();
 		// Whatever "energy" set is overwritten: the striker has 1 hit, or 2 in real endless mode.
-		float value = (!MyGlobal.bRealEndlessMode) ? 1f : 2f;
-		this.HP_MAX.Value = value;
-		this.HP.Value = value;
+		float hp = (!MyGlobal.bRealEndlessMode) ? 1f : 2f;
+		this.HP_MAX.Value = hp;
+		this.HP.Value = hp;
 		this._bCreateDestroy = true;
 		// Needs at least one "weapons" line; otherwise weaponss is null here.
 		strikerInfo.levelMAX = this.weaponss.Length - 1;
@@ -163,8 +160,8 @@ public class UnitStriker : Unit
 
 	public void init()
 	{
-		this.Y = (float)(GameManager.gameRect.height / 3 * 2);
-		this.X = (float)(GameManager.gameRect.width / 2);
+		this.Y = GameManager.gameRect.height / 3 * 2;
+		this.X = GameManager.gameRect.width / 2;
 		this.spin_Arc = 0f;
 	}
 
@@ -178,13 +175,13 @@ public class UnitStriker : Unit
 		{
 			// Multiple guns spread over 1.7 times the hull width. With a width of 40 and 3 guns,
 			// the span is 68, so guns sit at X-34, X and X+34.
-			float num = (this.maxX - this.minX) * 1.7f;
-			float num2 = num / (float)(this.weapons.Length - 1);
-			float num3 = this.X - num / 2f;
+			float span = (this.maxX - this.minX) * 1.7f;
+			float gap = span / (this.weapons.Length - 1);
+			float gunX = this.X - span / 2f;
 			for (int i = 0; i < this.weapons.Length; i++)
 			{
-				this.weapons[i].fire((int)num3, (int)this.Y);
-				num3 += num2;
+				this.weapons[i].fire((int)gunX, (int)this.Y);
+				gunX += gap;
 			}
 		}
 	}
@@ -252,18 +249,18 @@ public class UnitStriker : Unit
 					if (this.ys[i] > 0)
 					{
 						// A point on the y axis gets ±π/2 to avoid dividing by zero.
-						this.rads[i] = 1.57079637f;
+						this.rads[i] = (float)(Math.PI / 2);
 					}
 					else
 					{
-						this.rads[i] = -1.57079637f;
+						this.rads[i] = -(float)(Math.PI / 2);
 					}
 				}
 				else
 				{
-					this.rads[i] = (float)Math.Atan((double)((float)this.ys[i] / (float)this.xs[i]));
+					this.rads[i] = (float)Math.Atan((float)this.ys[i] / (float)this.xs[i]);
 				}
-				this.dists[i] = (float)Math.Sqrt((double)(this.xs[i] * this.xs[i] + this.ys[i] * this.ys[i]));
+				this.dists[i] = (float)Math.Sqrt(this.xs[i] * this.xs[i] + this.ys[i] * this.ys[i]);
 			}
 		}
 		// Bounds are measured once, with the rotation at that moment, stored relative to X and Y,
@@ -275,8 +272,8 @@ public class UnitStriker : Unit
 			this.minX = this.txs[0];
 			this.maxY = this.tys[0];
 			this.minY = this.tys[0];
-			int num = Math.Min(this.txs.Length, this.tys.Length);
-			for (int j = 1; j < num; j++)
+			int len = Math.Min(this.txs.Length, this.tys.Length);
+			for (int j = 1; j < len; j++)
 			{
 				if (this.txs[j] > this.maxX)
 				{
@@ -297,11 +294,11 @@ public class UnitStriker : Unit
 			}
 			// Non-attacking units shrink their vertical hit box by a quarter at each end; a height
 			// of 40 becomes 20.
-			int num2 = Math.Abs((int)(this.maxY - this.minY)) / 4;
+			int inset = Math.Abs((int)(this.maxY - this.minY)) / 4;
 			if (!this.bColliderAttack)
 			{
-				this.minY = this.minY + (float)num2;
-				this.maxY = this.maxY - (float)num2;
+				this.minY = this.minY + inset;
+				this.maxY = this.maxY - inset;
 			}
 			this.maxX -= this.X;
 			this.maxY -= this.Y;
@@ -314,11 +311,11 @@ public class UnitStriker : Unit
 			this.bRotated = true;
 		}
 		// Half of size scales the saved bounds, so a size of 2 keeps them unchanged.
-		float num3 = this.size * 0.5f;
-		this.maxX = this.maxX_save * num3;
-		this.minX = this.minX_save * num3;
-		this.maxY = this.maxY_save * num3;
-		this.minY = this.minY_save * num3;
+		float scale = this.size * 0.5f;
+		this.maxX = this.maxX_save * scale;
+		this.minX = this.minX_save * scale;
+		this.maxY = this.maxY_save * scale;
+		this.minY = this.minY_save * scale;
 	}
 
 	private bool weaponUpgrade()
@@ -427,19 +424,19 @@ public class UnitStriker : Unit
 			// The showcase steps every 120 frames: levels 1 and 2 only count, 2 fires the special,
 			// 3 fires the bomb if bombs are on, and after that it resets and tells the selection
 			// UI.
-			int num = 120;
+			int interval = 120;
 			this.showCaseCounter++;
-			if (this.showCaseCounter % num == 0)
+			if (this.showCaseCounter % interval == 0)
 			{
 				this.showCaseLevel++;
-				int num2 = 1;
-				if (this.showCaseLevel > num2 + 2)
+				int baseLevel = 1;
+				if (this.showCaseLevel > baseLevel + 2)
 				{
 					this.showCaseLevel = 0;
 					this.bShowCasePreview = false;
 					UIManager.s.uiSelect.SendMessage("OnStopShowCasePreview");
 				}
-				if (this.showCaseLevel == num2 + 1)
+				if (this.showCaseLevel == baseLevel + 1)
 				{
 					ScreenGame._ref.makeParsing(string.Concat(new object[]
 					{
@@ -452,7 +449,7 @@ public class UnitStriker : Unit
 					}));
 					Sounds.s.playEffect(Sounds.s.shipSP[GameManager.s.striker.strikerInfo.idx], 0);
 				}
-				if (this.showCaseLevel == num2 + 2 && SaveData.bUseBomb)
+				if (this.showCaseLevel == baseLevel + 2 && SaveData.bUseBomb)
 				{
 					ScreenGame._ref.makeParsing(string.Concat(new object[]
 					{
@@ -468,21 +465,21 @@ public class UnitStriker : Unit
 			}
 			// Craft not yet bought show their top level; bought ones show their saved level,
 			// clamped to at least 0.
-			int num3 = (!this.strikerInfo.isPurchased()) ? this.strikerInfo.levelMAX : Math.Max(this.strikerInfo.level, 0);
-			Weapon[] array = this.weaponss[num3];
-			if (array.Length == 1)
+			int level = (!this.strikerInfo.isPurchased()) ? this.strikerInfo.levelMAX : Math.Max(this.strikerInfo.level, 0);
+			Weapon[] levelWeapons = this.weaponss[level];
+			if (levelWeapons.Length == 1)
 			{
-				array[0].fire((int)this.X, (int)this.Y);
+				levelWeapons[0].fire((int)this.X, (int)this.Y);
 			}
 			else
 			{
-				float num4 = (this.maxX - this.minX) * 1.7f;
-				float num5 = num4 / (float)(array.Length - 1);
-				float num6 = this.X - num4 / 2f;
-				for (int i = 0; i < array.Length; i++)
+				float span = (this.maxX - this.minX) * 1.7f;
+				float gap = span / (levelWeapons.Length - 1);
+				float gunX = this.X - span / 2f;
+				for (int i = 0; i < levelWeapons.Length; i++)
 				{
-					array[i].fire((int)num6, (int)this.Y);
-					num6 += num5;
+					levelWeapons[i].fire((int)gunX, (int)this.Y);
+					gunX += gap;
 				}
 			}
 		}
@@ -515,17 +512,17 @@ public class UnitStriker : Unit
 		{
 			this.Y = this.maxY;
 		}
-		else if (this.Y > (float)GameManager.gameRect.height + this.minY)
+		else if (this.Y > GameManager.gameRect.height + this.minY)
 		{
-			this.Y = (float)GameManager.gameRect.height + this.minY;
+			this.Y = GameManager.gameRect.height + this.minY;
 		}
 		if (this.X < -this.minX)
 		{
 			this.X = -this.minX;
 		}
-		else if (this.X > (float)GameManager.gameRect.width - this.maxX)
+		else if (this.X > GameManager.gameRect.width - this.maxX)
 		{
-			this.X = (float)GameManager.gameRect.width - this.maxX;
+			this.X = GameManager.gameRect.width - this.maxX;
 		}
 	}
 
@@ -541,9 +538,9 @@ public class UnitStriker : Unit
 	public void toDown()
 	{
 		this.Y += this.speed;
-		if (this.Y - this.minY > (float)GameManager.gameRect.height)
+		if (this.Y - this.minY > GameManager.gameRect.height)
 		{
-			this.Y = (float)GameManager.gameRect.height + this.minY;
+			this.Y = GameManager.gameRect.height + this.minY;
 		}
 	}
 
@@ -559,9 +556,9 @@ public class UnitStriker : Unit
 	public void toRight()
 	{
 		this.X += this.speed;
-		if (this.X + this.maxX > (float)GameManager.gameRect.width)
+		if (this.X + this.maxX > GameManager.gameRect.width)
 		{
-			this.X = (float)GameManager.gameRect.width - this.maxX;
+			this.X = GameManager.gameRect.width - this.maxX;
 		}
 	}
 }
