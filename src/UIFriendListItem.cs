@@ -12,7 +12,7 @@ public class UIFriendListItem : UI {
 	 /// Holds the rank label's scale from the prefab, despite the name, so scaling is always from
 	 /// the base and never adds up.
 	 /// </summary>
-	 Vector3	_originalScoreSize;
+	 Vector3	_originalRankScale;
 	
 	public UITexture		_texturePhoto;
 	public UITexture		_textureShip;
@@ -37,7 +37,7 @@ public class UIFriendListItem : UI {
 
 	void Awake()
 	{
-		_originalScoreSize = _labelRank.transform.localScale;
+		_originalRankScale = _labelRank.transform.localScale;
 	}
 	
 	void Start()
@@ -196,9 +196,9 @@ public class UIFriendListItem : UI {
 			
 			// Ranks 1 to 3 get a larger label, the rest the base one; unranked rows get a smaller one.
 			if( _info.rank < 4 )
-				_labelRank.transform.localScale = _originalScoreSize * 1.5f;
+				_labelRank.transform.localScale = _originalRankScale * 1.5f;
 			else
-				_labelRank.transform.localScale = _originalScoreSize;
+				_labelRank.transform.localScale = _originalRankScale;
 		}
 		else
 		{
@@ -208,7 +208,7 @@ public class UIFriendListItem : UI {
 				_bg.color				= _BGColorDisable;
 			}
 			
-			_labelRank.transform.localScale = _originalScoreSize * 0.7f;
+			_labelRank.transform.localScale = _originalRankScale * 0.7f;
 		}
 		
 		// The row is named by its rank padded to 11 digits, so sorting by name gives rank order.
@@ -269,15 +269,15 @@ public class UIFriendListItem : UI {
 			_bg.color				= _BGColorEnable;
 			
 			if( _info.rank < 4 )
-				_labelRank.transform.localScale = _originalScoreSize * 1.5f;
+				_labelRank.transform.localScale = _originalRankScale * 1.5f;
 			else
-				_labelRank.transform.localScale = _originalScoreSize;
+				_labelRank.transform.localScale = _originalRankScale;
 		}
 		else
 		{
 			_bg.color				= _BGColorDisable;
 			
-			_labelRank.transform.localScale = _originalScoreSize * 0.7f;
+			_labelRank.transform.localScale = _originalRankScale * 0.7f;
 		}
 		
 		gameObject.name						= _info.rank.ToString("00000000000");
