@@ -215,7 +215,7 @@ public class Unit {
 					unit.blink = 3;
 				}
 				if (unit == GameManager.s.striker) {
-					GameManager.s.striker.totoalDowngrade();	// this is striker. attack to striker!!
+					GameManager.s.striker.totalDowngrade();	// this is striker. attack to striker!!
 				} else {
 					if (GameManager.bGamePlaying &&  unit.bEnemy ) {
 						// Stacked damage is capped at remaining HP so overkill is not shown, while

@@ -353,7 +353,7 @@ public class UnitStriker : Unit
 	/// <summary>
 	/// A downgrade costs one HP instead of a weapon level, unless invincibility is on.
 	/// </summary>
-	public void totoalDowngrade()
+	public void totalDowngrade()
 	{
 		if (!MyGlobal.isInvincible)
 		{
